@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+namespace Ixrora.BthDrv_Interfaces
+{
+    public interface IBthDrv
+    {
+        bool        IsBluetoothEnabled();   
+        /// <summary>
+        /// Scans only for devices advertising the given service UUID.
+        /// </summary>
+        void        StartScanningForDevices(Guid uuid_service);
+        void        StopScanningForDevices();
+        bool        IsScanning();
+        List<IBthDevice>    GetDiscoveredBthDevices();
+        /// <summary>
+        /// Waits while still letting driver events be delivered, unlike a plain thread sleep.
+        /// </summary>
+        void                SleepWithEvents(int milliseconds);
+    }
+}

@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+using Rg.Plugins.Popup.Services;
+
+using Ixrora.SupportLib.XamarinForms.DependencyServices;
+using static Ixrora.SupportLib.XamarinForms.DependencyServices.IUserFunctions;
+
+
+namespace UserSoftware
+{
+	/// <summary>
+	/// Debug output is a no-op, and calls to it have no effect.
+	/// </summary>
+	public static class DebugWritter
+	{
+		public static void DebugWritte(string title, string text)
+		{
+		}
+	}
+}

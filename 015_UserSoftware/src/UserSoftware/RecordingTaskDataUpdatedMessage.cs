@@ -1,0 +1,10 @@
+namespace UserSoftware
+{
+    /// <summary>
+    /// Message carrying the user-unit buffer after a data update.
+    /// </summary>
+    public class RecordingTaskDataUpdatedMessage 
+    {
+        public Meas_Buffer UserMeasBuffer { get; set; }
+    }
+}
