@@ -8,11 +8,11 @@ namespace Ixrora.BthDrv_Interfaces
     /// </summary>
     public enum CHARACTERISTIC_PROPERTY_TYTPE
     {
-        Read = 0x02,
-        WriteWithoutResponse = 0x04,
-        Write = 0x08,
-        Notify = 0x10,
-        Indicate = 0x20,
+        READ = 0x02,
+        WRITE_WITHOUT_RESPONSE = 0x04,
+        WRITE = 0x08,
+        NOTIFY = 0x10,
+        INDICATE = 0x20,
     }
     public interface IBthCharacteristic
     {
@@ -37,6 +37,6 @@ namespace Ixrora.BthDrv_Interfaces
         /// for a fresh one.
         /// </summary>
         void        ClearLastData();
-        byte []     GetLastData(); 
+        byte []     GetLastData(double timeout_msec = 0); 
     }
 }

@@ -18,7 +18,7 @@ namespace Ixrora.BthDrv_Interfaces
         /// Nullable because a platform may not expose the hardware address; RSSI is likewise absent
         /// when unknown.
         /// </summary>
-        ulong?      BthDeviceAddress { get; }
+        string      BthDeviceAddress { get; }
         int?        BthDeviceRssi_dbm { get; }
         /// <summary>
         /// Compares device identity, so two wrapper objects for the same peripheral can be matched.
@@ -31,6 +31,6 @@ namespace Ixrora.BthDrv_Interfaces
         /// <summary>
         /// Look up a service by its UUID; the constants in BthHelper give the standard ones.
         /// </summary>
-        IBthService         GetBthService(Guid uuid_service);
+        IBthService         GetBthService(Guid uuid_service, double timeout_msec = 0);
     }
 }

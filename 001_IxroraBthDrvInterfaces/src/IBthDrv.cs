@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Ixrora.BthDrv_Interfaces
 {
@@ -16,6 +17,6 @@ namespace Ixrora.BthDrv_Interfaces
         /// <summary>
         /// Waits while still letting driver events be delivered, unlike a plain thread sleep.
         /// </summary>
-        void                SleepWithEvents(int milliseconds);
+        Task                SleepWithEvents(int milliseconds);
     }
 }

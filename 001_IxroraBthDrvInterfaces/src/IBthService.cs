@@ -11,6 +11,6 @@ namespace Ixrora.BthDrv_Interfaces
         /// <summary>
         /// Looks up one characteristic of this service by UUID; BthHelper holds the known ones.
         /// </summary>
-        IBthCharacteristic       GetBthCharacteristic(Guid uuid_characteristic);
+        IBthCharacteristic       GetBthCharacteristic(Guid uuid_characteristic, double timeout_msec = 0);
     }
 }

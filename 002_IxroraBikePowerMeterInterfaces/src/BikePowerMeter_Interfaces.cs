@@ -145,7 +145,10 @@ namespace Ixrora.BikePowerMeter_Interfaces
             Low = 4,
             Critical = 5,
             Reserved_6 = 6,
-            Invalid = 7
+            Invalid = 7,
+            // Names used by the service screens.
+            BATTERY_NEW = New, BATTERY_GOOD = Good, BATTERY_OK = Ok, BATTERY_LOW = Low, BATTERY_CRITICAL = Critical,
+            BATTERY_STATUS_NEW = New, BATTERY_STATUS_GOOD = Good, BATTERY_STATUS_OK = Ok, BATTERY_STATUS_LOW = Low, BATTERY_STATUS_CRITICAL = Critical
         }
 
         public byte msg52_battery_id;
@@ -530,6 +533,19 @@ namespace Ixrora.BikePowerMeter_Interfaces
         POWER_MODEL_Unknown = 0,
         POWER_MODEL_INpower = 1,
         POWER_MODEL_2INpower = 2,
-        POWER_MODEL_INpowerDM = 3
+        POWER_MODEL_INpowerDM = 3,
+        POWER_MODEL_INspider = 4,
+
+        // Other spellings of the same models, as the drivers and programs name them.
+        ROTOR_UNKNOWN = POWER_MODEL_Unknown, INVALID = POWER_MODEL_Unknown, UNKNOWN = POWER_MODEL_Unknown,
+        POWER_UNKNOWN = POWER_MODEL_Unknown, POWER_MODEL_UNDEFINED = POWER_MODEL_Unknown,
+        ROTOR_INPOWER_V2 = POWER_MODEL_INpower, INPOWER = POWER_MODEL_INpower, INPOWER_v1 = POWER_MODEL_INpower,
+        INPOWER1 = POWER_MODEL_INpower, Pwr_BRAIN_RW_GEN_2 = POWER_MODEL_INpower,
+        ROTOR_2INPOWER = POWER_MODEL_2INpower, TURBOTRAINER = POWER_MODEL_2INpower, INPOWER2 = POWER_MODEL_2INpower,
+        INPOWER_2 = POWER_MODEL_2INpower, Pwr_BRAIN_DUAL_SENSING_LE_1 = POWER_MODEL_2INpower,
+        ROTOR_INPOWERDM = POWER_MODEL_INpowerDM, INPOWERDM = POWER_MODEL_INpowerDM, INPOWER_DM = POWER_MODEL_INpowerDM,
+        INPOWER3 = POWER_MODEL_INpowerDM, Pwr_BRAIN_DUAL_SENSING_DIRECT_MOUNT = POWER_MODEL_INpowerDM,
+        ROTOR_INSPIDER = POWER_MODEL_INspider, INSPIDER = POWER_MODEL_INspider, INPOWER4 = POWER_MODEL_INspider,
+        INPOWER_SPIDER = POWER_MODEL_INspider, Pwr_SPIDER = POWER_MODEL_INspider
     }
 }

@@ -11,14 +11,17 @@ namespace Ixrora.BarometerDrv_Interfaces
         void Connect();
         void Disconnect();
         bool IsConnected();
+        event EventHandler<AltitudeEventArgs> AltitudeChanged;
     }
 
     
     /// <summary>
-    /// Carries no data; subscribers learn only that an altitude notification occurred.
+    /// Carries the altitude computed from the pressure and the time the reading arrived.
     /// </summary>
     public class AltitudeEventArgs : EventArgs
     {
+        public double BaroMeterAltitude { get; set; }
+        public DateTime MsgTimeReceived { get; set; }
     }
 
 }

@@ -957,28 +957,31 @@ namespace Ixrora.BikePowerMeter_Bth
                 if (m_last_msg50 == null)
                     return POWER_MODEL.INVALID;
 
-                long model = m_last_msg50.msg50_model_number;
-
-                // Models are matched by their offset from 114: 114 and 300 are INPOWER, 115
-                // TURBOTRAINER, 116 INPOWERDM and 117 INSPIDER. Any other model, or no message
-                // 0x50 yet, gives INVALID.
-                switch (model - FW_HW_MODEL_INPOWER) {
-                    case 0:
-                    case 300 - FW_HW_MODEL_INPOWER:
-                        return POWER_MODEL.INPOWER;
-
-                    case 1:
-                        return POWER_MODEL.TURBOTRAINER;
-
-                    case 2:
-                        return POWER_MODEL.INPOWERDM;
-
-                    case 3:
-                        return POWER_MODEL.INSPIDER;
-                }
-
-                return POWER_MODEL.INVALID;
+                return GetPowerModel(m_last_msg50.msg50_model_number);
             }
+        }
+
+        public static POWER_MODEL GetPowerModel(long model)
+        {
+            // Models are matched by their offset from 114: 114 and 300 are INPOWER, 115
+            // TURBOTRAINER, 116 INPOWERDM and 117 INSPIDER. Any other model, or no message
+            // 0x50 yet, gives INVALID.
+            switch (model - FW_HW_MODEL_INPOWER) {
+                case 0:
+                case 300 - FW_HW_MODEL_INPOWER:
+                    return POWER_MODEL.INPOWER;
+
+                case 1:
+                    return POWER_MODEL.TURBOTRAINER;
+
+                case 2:
+                    return POWER_MODEL.INPOWERDM;
+
+                case 3:
+                    return POWER_MODEL.INSPIDER;
+            }
+
+            return POWER_MODEL.INVALID;
         }
 
 
@@ -2202,7 +2205,7 @@ public int WorkingFrequency
         {
             // The wait goes through the driver so events keep being processed while callers poll;
             // it needs a connected device, since m_bth_device is null otherwise.
-            m_bth_device.BthDrv.SleepWithEvents(milliseconds);
+            m_bth_device.BthDrv.SleepWithEvents(milliseconds).Wait();
         }
 
         private IBthService GetBthService(IBthDevice bth_device, Guid uuid_bth_service, double timeout_msec)
@@ -2216,7 +2219,7 @@ public int WorkingFrequency
                 if (retio != null)
                     break;
                 // MAX_MSG_PARTIAL is used here as a 100 ms polling interval.
-                bth_device.BthDrv.SleepWithEvents(MAX_MSG_PARTIAL);
+                bth_device.BthDrv.SleepWithEvents(MAX_MSG_PARTIAL).Wait();
             }
             return retio;
         }
@@ -2231,7 +2234,7 @@ public int WorkingFrequency
 
                 if (retio != null)
                     break;
-                bth_service.BthDevice.BthDrv.SleepWithEvents(MAX_MSG_PARTIAL);
+                bth_service.BthDevice.BthDrv.SleepWithEvents(MAX_MSG_PARTIAL).Wait();
             }
             return retio;
         }

@@ -247,7 +247,7 @@ namespace Ixrora.HeartRateMeter_Bth
 
         void _Sleep(int milliseconds)
             {
-            m_bth_device.BthDrv.SleepWithEvents(milliseconds);
+            m_bth_device.BthDrv.SleepWithEvents(milliseconds).Wait();
             }
 
         //-------------------------------------------------------------------------------------------

@@ -786,7 +786,7 @@ namespace UserSoftware
         {
             switch (m_power_model)
             {
-                case POWER_MODEL.INPOWER:
+                case POWER_MODEL.POWER_MODEL_2INpower:
                     // Each model loads its own embedded configuration into CPWRMeasMgr. Unknown
                     // models use the INpower file.
                     using (Stream st = new MemoryStream(Encoding.UTF8.GetBytes(Resources.raw_meas_cfg_2INpower)))
