@@ -4,7 +4,7 @@ using System.Linq;
 using OxyPlot;
 using OxyPlot.Annotations;
 using OxyPlot.Axes;
-using OxyPlot.GtkSharp;
+using OxyPlot.WindowsForms;
 using OxyPlot.Series;
 
 namespace Support
@@ -39,7 +39,7 @@ namespace Support
         // **********************************
         // constructor
         // **********************************
-        public CPolarGraph(PlotView control, string name, OxyColor color_curr_loop, int maximum_last_loops, int maximum_line_arrows, int maximum_circular_segments, bool automatic_axis_scale, double minimum_axis_scale)
+        public CPolarGraph(PlotView control, string name, OxyColor color_curr_loop, int maximum_last_loops, int maximum_line_arrows, int maximum_circular_segments, bool automatic_axis_scale, double minimum_axis_scale = 0)
         {
             m_control = control;
             m_maximum_last_loops = maximum_last_loops;
@@ -103,7 +103,7 @@ namespace Support
                     Title = name + " (loop -" + (m_maximum_last_loops - i) + ")",
                     TrackerFormatString = tracker_string,
                     IsVisible = false,
-                    Smooth = true
+                    InterpolationAlgorithm = InterpolationAlgorithms.CanonicalSpline
                 };
                 model.Series.Add(plotmodel_line);
 
@@ -119,7 +119,7 @@ namespace Support
                 Title = name,
                 TrackerFormatString = tracker_string,
                 Color = m_color_curr_loop,
-                Smooth = true
+                InterpolationAlgorithm = InterpolationAlgorithms.CanonicalSpline
             };
             plotmodel_line.StrokeThickness *= 1.5;
             model.Series.Add(plotmodel_line);
@@ -744,7 +744,7 @@ namespace Support
                 annotation_index = i;
                 annotation = view.Model.Annotations[annotation_index] as ArrowAnnotation;
                 datatpo = annotation.EndPoint;
-                datatpo.X = axis_module.ActualMaximum;
+                datatpo = new DataPoint(axis_module.ActualMaximum, datatpo.Y);
                 annotation.EndPoint = datatpo;
             }
         }
@@ -765,7 +765,7 @@ namespace Support
                 for (int p = 1; p < annotation.Points.Count - 1; p++)
                 {
                     datatpo = annotation.Points[p];
-                    datatpo.X = (double)m_list_circular_segment_data[i].module_perc * (double)axis_module.ActualMaximum;
+                    datatpo = new DataPoint((double)m_list_circular_segment_data[i].module_perc * (double)axis_module.ActualMaximum, datatpo.Y);
                     annotation.Points[p] = datatpo;
                 }
             }
