@@ -48,12 +48,12 @@ namespace Ixrora.SupportLib.WindowsForms
                 btn_ok.Text_ = "OK";
                 btn_ok.DialogResult = DialogResult.OK;
                 btn_ok.Size = new Size(83, 32);
-                btn_ok.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+                btn_ok.Dock = DockStyle.Right;
 
                 Panel panel_bottom = new Panel();
                 panel_bottom.Dock = DockStyle.Bottom;
-                panel_bottom.Height = btn_ok.Height + 16;
-                btn_ok.Location = new Point(frm.ClientSize.Width - btn_ok.Width - 8, 8);
+                panel_bottom.Padding = new Padding(8);
+                panel_bottom.Height = btn_ok.Height + panel_bottom.Padding.Vertical;
                 panel_bottom.Controls.Add(btn_ok);
 
                 // The last control added docks first: the button strip takes the bottom, the text the rest.
