@@ -177,9 +177,10 @@ namespace Ixrora.BthDrv_Mac
 
         /// <summary>
         /// returns a copy so callers cannot change the stored buffer. It is null when nothing has
-        /// arrived since the last read request or ClearLastData.
+        /// arrived since the last read request or ClearLastData. With a timeout, it waits 1 ms at a
+        /// time for a value until the time is up.
         /// </summary>
-        byte[] Ixrora.BthDrv_Interfaces.IBthCharacteristic.GetLastData()
+        byte[] Ixrora.BthDrv_Interfaces.IBthCharacteristic.GetLastData(double timeout_msec)
         {
             byte[] data = null;
             lock (this)
@@ -188,6 +189,13 @@ namespace Ixrora.BthDrv_Mac
                 {
                     data = (byte[])m_last_data.Clone();
                 }
+            }
+
+            DateTime time_start = DateTime.Now;
+            while (data == null && (DateTime.Now - time_start).TotalMilliseconds < timeout_msec)
+            {
+                (m_bth_service as Ixrora.BthDrv_Interfaces.IBthService).BthDevice.BthDrv.SleepWithEvents(1);
+                data = (this as Ixrora.BthDrv_Interfaces.IBthCharacteristic).GetLastData();
             }
 
             return data;

@@ -84,9 +84,9 @@ namespace Ixrora.BthDrv_Mac
             get { return device_name; }
         }
 
-        ulong? Ixrora.BthDrv_Interfaces.IBthDevice.BthDeviceAddress
+        string Ixrora.BthDrv_Interfaces.IBthDevice.BthDeviceAddress
         {
-            get { return device_address; }
+            get { return device_address?.ToString("X12"); }
         }
 
         int? Ixrora.BthDrv_Interfaces.IBthDevice.BthDeviceRssi_dbm
@@ -161,7 +161,7 @@ namespace Ixrora.BthDrv_Mac
 
             if (mac_peripheral != null)
             {
-                // after this, Connect cannot run on this object because mac_peripheral is null.
+                // after this, Connect needs the peripheral that the next scan hands back.
                 mac_peripheral.Dispose();
                 mac_peripheral = null;
             }
@@ -193,13 +193,22 @@ namespace Ixrora.BthDrv_Mac
         }
 
 
-        Ixrora.BthDrv_Interfaces.IBthService Ixrora.BthDrv_Interfaces.IBthDevice.GetBthService(System.Guid uuid_service)
+        Ixrora.BthDrv_Interfaces.IBthService Ixrora.BthDrv_Interfaces.IBthDevice.GetBthService(System.Guid uuid_service, double timeout_msec)
         {
             Ixrora.BthDrv_Interfaces.IBthService service = null;
             
             lock (device_services)
             {
                 service = device_services.Find(x => x.uuid_service == uuid_service);
+            }
+
+            // with a timeout, the lookup is repeated 1 ms apart until service discovery has added
+            // the service or the time is up.
+            DateTime time_start = DateTime.Now;
+            while (service == null && (DateTime.Now - time_start).TotalMilliseconds < timeout_msec)
+            {
+                (m_bth_drv as Ixrora.BthDrv_Interfaces.IBthDrv).SleepWithEvents(1);
+                service = (this as Ixrora.BthDrv_Interfaces.IBthDevice).GetBthService(uuid_service);
             }
 
             return service;

@@ -110,12 +110,13 @@ namespace Ixrora.BthDrv_Mac
 
         /// <summary>
         /// runs the current thread's run loop instead of blocking, so callbacks scheduled on it can
-        /// be handled during the sleep.
+        /// be handled during the sleep. The returned task is already complete: the wait is over.
         /// </summary>
-        void Ixrora.BthDrv_Interfaces.IBthDrv.SleepWithEvents(int milliseconds)
+        System.Threading.Tasks.Task Ixrora.BthDrv_Interfaces.IBthDrv.SleepWithEvents(int milliseconds)
         {
             NSDate end_date = MacConversions.DateTimeToNSDate(System.DateTime.Now.AddMilliseconds(milliseconds));
             NSRunLoop.Current.RunUntil(end_date);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         #endregion
@@ -196,6 +197,12 @@ namespace Ixrora.BthDrv_Mac
                 bth_dev.device_name = device_name;
                 bth_dev.device_rssi_dbm = device_rssi_dbm;
                 m_bth_devices.Add(bth_dev);
+            }
+            else if (bth_dev.mac_peripheral == null)
+            {
+                // a device disconnected earlier gave up its peripheral; it takes the rediscovered one.
+                bth_dev.mac_peripheral = mac_peripheral;
+                mac_peripheral.Delegate = bth_dev;
             }
 
             // if new device add to the discovered bt device list, if not already there

@@ -99,8 +99,16 @@ namespace Ixrora.BthDrv_Mac
         }
 
 
-        Ixrora.BthDrv_Interfaces.IBthCharacteristic Ixrora.BthDrv_Interfaces.IBthService.GetBthCharacteristic(System.Guid uuid_characteristic)
+        Ixrora.BthDrv_Interfaces.IBthCharacteristic Ixrora.BthDrv_Interfaces.IBthService.GetBthCharacteristic(System.Guid uuid_characteristic, double timeout_msec)
         {
+            // with a timeout, waits 1 ms at a time until characteristic discovery has added it or
+            // the time is up.
+            DateTime time_start = DateTime.Now;
+            while (service_characteristics.Find(x => (x as Ixrora.BthDrv_Interfaces.IBthCharacteristic).UuidBthCharacteristic == uuid_characteristic) == null && (DateTime.Now - time_start).TotalMilliseconds < timeout_msec)
+            {
+                (m_bth_device as Ixrora.BthDrv_Interfaces.IBthDevice).BthDrv.SleepWithEvents(1);
+            }
+
             // returns the first match, or null.
             return service_characteristics.Find(x => (x as Ixrora.BthDrv_Interfaces.IBthCharacteristic).UuidBthCharacteristic == uuid_characteristic);
         }
