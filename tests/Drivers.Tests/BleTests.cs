@@ -1,0 +1,52 @@
+using System;
+using Ixrora.BikePowerMeter_Bth;
+using Ixrora.BikePowerMeter_Interfaces;
+using Ixrora.HeartRateMeter_Bth;
+using Xunit;
+
+public class BleTests
+{
+    static readonly Guid CYCLING_POWER = new Guid("00001818-0000-1000-8000-00805f9b34fb");
+    static readonly Guid HEART_RATE = new Guid("0000180d-0000-1000-8000-00805f9b34fb");
+
+    public BleTests()
+    {
+        TestRide.Use();
+    }
+
+    [Fact]
+    public void PowerMeter_ReportsModelSerialAndPower()
+    {
+        using (var meter = new IxroraBikePowerMeter_BthDev())
+        {
+            meter.Connect(TestRide.Scan(CYCLING_POWER, "_4321"));
+            Assert.True(TestRide.WaitFor(() => meter.LastMsg50 != null && meter.LastMsg51 != null && meter.LastMsg10 != null));
+            Assert.Equal(POWER_MODEL.INSPIDER, meter.GetPowerModel());
+            Assert.Equal(4321, meter.Serial_Number);
+            Assert.Equal(250, meter.LastMsg10.msg10_instantaneous_power_w);
+        }
+    }
+
+    [Fact]
+    public void PowerMeter_ManualCalibrationGetsItsReply()
+    {
+        using (var meter = new IxroraBikePowerMeter_BthDev())
+        {
+            meter.Connect(TestRide.Scan(CYCLING_POWER, "_4321"));
+            ANT_MSG_01_AC_AF reply;
+            Assert.True(meter.SendManualCalibration(out reply));
+            Assert.Equal(812, reply.msg01_ac_af_cal_data);
+        }
+    }
+
+    [Fact]
+    public void HeartRateStrap_ReportsTheRidesHeartRate()
+    {
+        using (var strap = new IxroraHeartRateMeter_BthDev())
+        {
+            strap.Connect(TestRide.Scan(HEART_RATE, "HRM_77"));
+            Assert.True(TestRide.WaitFor(() => strap.LastMsg != null));
+            Assert.Equal(141, strap.LastMsg.MsgHeartRateMeasurement);
+        }
+    }
+}
