@@ -1,30 +1,30 @@
-// Stands in for Plugin.Geolocator's platform geolocator: while listening it reports one fix of a position source per interval.
+// Stands in for Plugin.Geolocator's platform geolocator: while listening it reports the simulated ride's GPS position once per interval.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Plugin.Geolocator.Abstractions;
+using SimDevices;
 
 namespace Plugin.Geolocator
 {
     public class GeolocatorImplementation : IGeolocator
     {
-        readonly Func<Position> m_next_fix;
-        Timer m_timer;
-
         /// <summary>
-        /// next_fix gives the next position of the track each time it is called, or null when it
-        /// has none.
+        /// The simulated receiver's horizontal and vertical accuracy, metres.
         /// </summary>
-        public GeolocatorImplementation(Func<Position> next_fix)
-        {
-            m_next_fix = next_fix;
-        }
+        const double ACCURACY_M = 3;
+        const double ALTITUDE_ACCURACY_M = 5;
+
+        Timer m_timer;
 
         public event EventHandler<PositionEventArgs> PositionChanged;
 
         public double DesiredAccuracy { get; set; } = 100;
         public bool IsGeolocationAvailable { get { return true; } }
-        public bool IsGeolocationEnabled { get { return true; } }
+        /// <summary>
+        /// The simulated GPS is switched on.
+        /// </summary>
+        public bool IsGeolocationEnabled { get { return Sim.Gps.SwitchedOn; } }
         public bool IsListening { get { return m_timer != null; } }
 
         /// <summary>
@@ -60,7 +60,17 @@ namespace Plugin.Geolocator
             {
                 if (m_timer == null)
                     return;
-                fix = m_next_fix();
+                SimPosition position = Sim.Gps.Position;
+                fix = position == null ? null : new Position
+                {
+                    Timestamp = position.Time,
+                    Latitude = position.Latitude,
+                    Longitude = position.Longitude,
+                    Altitude = position.Altitude,
+                    Speed = position.Speed,
+                    Accuracy = ACCURACY_M,
+                    AltitudeAccuracy = ALTITUDE_ACCURACY_M,
+                };
             }
             if (fix != null)
                 PositionChanged?.Invoke(this, new PositionEventArgs(fix));
