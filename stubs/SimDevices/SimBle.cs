@@ -171,10 +171,18 @@ namespace SimDevices
                     links = connections.ToArray();
                 foreach (SimConnection link in links)
                 {
-                    if (!Device.IsOn)
-                        link.Drop();
-                    else
-                        wait = Math.Min(wait, pump(link, link.State));
+                    try
+                    {
+                        if (!Device.IsOn)
+                            link.Drop();
+                        else
+                            wait = Math.Min(wait, pump(link, link.State));
+                    }
+                    catch (Exception ex)
+                    {
+                        // A host's handler failed; the device keeps running.
+                        Console.Error.WriteLine("SimPeripheral " + Name + ": " + ex);
+                    }
                 }
                 Thread.Sleep(Math.Max(1, wait));
             }
