@@ -67,7 +67,7 @@ namespace Support
 
         private CCircleHelper m_circle = new CCircleHelper(1);
 
-        public CPolarGraph(PlotView control, string name, OxyColor color_curr_loop, int maximum_last_loops, int maximum_line_arrows, int maximum_circular_segments, bool automatic_axis_scale, double minimum_axis_scale)
+        public CPolarGraph(PlotView control, string name, OxyColor color_curr_loop, int maximum_last_loops, int maximum_line_arrows, int maximum_circular_segments, bool automatic_axis_scale, double minimum_axis_scale = 0)
         {
             //------------
             // Initialize
@@ -138,7 +138,7 @@ namespace Support
                     Title = name + " (loop -" + (this.m_maximum_last_loops - i) + ")",
                     TrackerFormatString = text_format,
                     IsVisible = false,
-                    Smooth = true,
+                    InterpolationAlgorithm = InterpolationAlgorithms.CanonicalSpline,
                 };
                 pm.Series.Add(s);
 
@@ -156,7 +156,7 @@ namespace Support
                 Title = name,
                 TrackerFormatString = text_format,
                 Color = this.m_color_curr_loop,
-                Smooth = true,
+                InterpolationAlgorithm = InterpolationAlgorithms.CanonicalSpline,
             };
             // Thicker stroke sets the current loop apart from the faded past loops.
             s.StrokeThickness *= 1.5;
@@ -799,7 +799,7 @@ namespace Support
                 ArrowAnnotation a = pm.Model.Annotations[index] as ArrowAnnotation;
                 DataPoint dp = a.EndPoint;
                 // DataPoint is a struct, so it is changed as a copy and assigned back.
-                dp.X = mag_axis.ActualMaximum;
+                dp = new DataPoint(mag_axis.ActualMaximum, dp.Y);
                 a.EndPoint = dp;
             }
         }
@@ -819,7 +819,7 @@ namespace Support
                 for (int j = 1; j < (a.Points.Count - 1); j++)
                 {
                     DataPoint dp = a.Points[j];
-                    dp.X = m_list_circular_segment_data[i].module_perc * mag_axis.ActualMaximum;
+                    dp = new DataPoint(m_list_circular_segment_data[i].module_perc * mag_axis.ActualMaximum, dp.Y);
                     a.Points[j] = dp;
                 }
             }

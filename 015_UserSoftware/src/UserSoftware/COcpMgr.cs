@@ -111,5 +111,27 @@ namespace UserSoftware
             }
             return data;
         }
+
+        /// <summary>
+        /// The OCP position of an angle: the preset id at a preset's centre, in between linearly
+        /// (for example 80.25 gives 1.5), and beyond the first and last presets along their
+        /// neighbouring step.
+        /// </summary>
+        public double GetOcp(double oca)
+        {
+            int inx = 0;
+            while (inx < m_ocp_cfg_data.Count - 2 && oca > m_ocp_cfg_data[inx + 1].center_value) inx++;
+            OCP_CFG_DATA low = m_ocp_cfg_data[inx];
+            OCP_CFG_DATA high = m_ocp_cfg_data[inx + 1];
+            return low.id + (high.id - low.id) * (oca - low.center_value) / (high.center_value - low.center_value);
+        }
+
+        /// <summary>
+        /// An OCP position to the nearest half step, for example 2.3 gives 2.5.
+        /// </summary>
+        public double RoundOcp(double ocp)
+        {
+            return Math.Round(ocp * 2, MidpointRounding.AwayFromZero) / 2;
+        }
     }
 }

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Rg.Plugins.Popup.Services;
 
 using Ixrora.SupportLib.XamarinForms.DependencyServices;
-using static Ixrora.SupportLib.XamarinForms.DependencyServices.IUserFunctions;
 
 
 namespace UserSoftware

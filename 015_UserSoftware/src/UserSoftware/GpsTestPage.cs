@@ -4,7 +4,6 @@ using Ixrora.SupportLib.XamarinForms;
 using Ixrora.SupportLib.XamarinForms.DependencyServices;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
-using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -166,7 +165,7 @@ namespace UserSoftware
             gps_drv.DesiredAccuracy = 1;
             // Minimum time 1000 ms and minimum distance 0. Updates therefore keep coming by time
             // even when the device is not moving.
-            bool res = gps_drv.StartListeningAsync(1000, 0, false, l);
+            bool res = gps_drv.StartListeningAsync(1000, 0, false, l).Result;
             
             m_gps_data.Text = "res=" + res.ToString();
         }
@@ -178,7 +177,7 @@ namespace UserSoftware
             // The handler is removed before listening stops, so no late update is handled during
             // shutdown.
             gps_drv.PositionChanged -= Current_PositionChanged;
-            bool res = gps_drv.StopListeningAsync();
+            bool res = gps_drv.StopListeningAsync().Result;
             m_gps_data.Text = "res=" + res.ToString();
 
             // close output file

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
 using Ixrora.SupportLib.XamarinForms.DependencyServices;
-using static Ixrora.SupportLib.XamarinForms.DependencyServices.IUserFunctions;
 
 
 

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using Ixrora.SimpleLogFile;
 using Ixrora.SupportLib;
-using Ixrora.SimpleDataBase;
 using System.Linq;
-using UserSoftware.Localization;
 
 
 namespace UserSoftware

@@ -1,4 +1,3 @@
-using Ixrora.SupportLib.Mobile;
 using Xamarin.Forms;
 
 namespace UserSoftware

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Dynastream.Fit;
+using DateTime = System.DateTime;
 using Ixrora.SupportLib.XamarinForms.DependencyServices;
 using Xamarin.Forms;
 

@@ -217,7 +217,7 @@ namespace UserSoftware
 
                     // tipo di linea principale e secondaria
                     MajorGridlineStyle = LineStyle.Dot,
-                    MinorGridlineStyle = LineStyle.Hidden,
+                    MinorGridlineStyle = LineStyle.None,
 
                     // dimensione delle linea per individue le unità di misura, e per sottintendere le suddivisioni minori
                     MajorTickSize = 10,

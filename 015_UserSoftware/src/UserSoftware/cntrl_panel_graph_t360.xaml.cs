@@ -30,6 +30,17 @@ namespace UserSoftware
         bool Icntrl_panel.UpdateFontPanel { get; set; }
         public CPolarGraph PolarGraph { get => m_polar_graph; }
 
+        public cntrl_panel_graph_t360()
+        {
+            m_graph = new OxyPlot.Xamarin.Forms.PlotView();
+            // The current loop and the last 10, 3 arrows, 5 segments; the scale follows the
+            // data but never drops below 10.
+            m_polar_graph = new CPolarGraph(m_graph, "", AppTheme.ToOxyColor(AppTheme.GraphicForeColor), 10, 3, 5, true, 10);
+            AngleAxisDefinition(DEF_MAJORSTEP_DEG, DEF_MINORSTEP_DEG);
+            Content = m_graph;
+            SizeChanged += Cntrl_panel_graph_t360_SizeChanged;
+        }
+
         /// <summary>
         /// Imposto la scala dei dati sull'asse angolare
         /// </summary>

@@ -262,8 +262,8 @@ namespace UserSoftware
 				// Buttons are re-placed by list index, matching the freshly built columns.
 				this.grid_buttons.AddCntrlToGrid(
 					m_list_btn_created[i], 
-					row_pos: 0, col_pos: i, 
-					row_span:1, col_span:1); 
+					row: 0, col: i, 
+					rowspan:1, colspan:1); 
             }
 
             //-----------------------------------------

@@ -1,16 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using UserWindows;
 using Usersoftware.FrmExtensions;
-using Usersoftware.MapExtensions;
-using UserMsgDecoder;
-using UserMsgs;
 using Plugin.Geolocator.Abstractions;
 using Plugin.Geolocator;
-using BasicGeoLocalizationLib;
-using UserECGLib;
-using Usersoftware.ChartExtensions;
-using GoogleConsoleLib;
 using Xamarin.Forms;
 
 namespace UserSoftware

@@ -2,7 +2,7 @@ namespace UserSoftware
 {
     using System;
     using System.Collections.Generic;
-    using CfgDataMgr;
+    using static UserSoftware.CfgDataMgr;
     using Usersoftware.FrmExtensions;
     using Xamarin.Forms;
 

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 using Ixrora.SupportLib;
 using Ixrora.SupportLib.XamarinForms.DependencyServices;
 
-using Fit;
 
 namespace UserSoftware
 {

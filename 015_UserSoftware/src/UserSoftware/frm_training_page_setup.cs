@@ -3,7 +3,7 @@ namespace UserSoftware
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using CfgDataMgr;
+    using static UserSoftware.CfgDataMgr;
     using Usersoftware.FrmExtensions;
     using Xamarin.Forms;
 

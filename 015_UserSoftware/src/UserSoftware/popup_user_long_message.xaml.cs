@@ -7,11 +7,9 @@ using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 
-using UserSoftware.Localization;
 
 using Usersoftware.FrmExtensions;//for ToUpper()
 
-using UserSoftware.Resx;
 
 
 namespace UserSoftware

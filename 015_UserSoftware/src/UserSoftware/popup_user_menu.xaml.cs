@@ -8,11 +8,9 @@ using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 
-using UserSoftware.Localization;
 
 using Usersoftware.FrmExtensions;//for ToUpper()
 
-using UserSoftware.Resx;
 
 
 namespace UserSoftware

@@ -7,12 +7,10 @@ using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 
-using UserSoftware.Localization;
 
 using Usersoftware.FrmExtensions;//for ToUpper()
 
 using Ixrora.BikePowerMeter_Interfaces;
-using UserSoftware.Resx;
 
 
 namespace UserSoftware
