@@ -6,6 +6,7 @@ using System.Text;
 using System.Xml.Serialization;
 using CarouselView.FormsPlugin.Abstractions;
 using Ixrora.SupportLib.XamarinForms.DependencyServices;
+using Ixrora.SupportLib.XamarinForms.ViewControls;
 using Newtonsoft.Json;
 using OxyPlot.Xamarin.Forms;
 using Xamarin.Forms;
