@@ -185,7 +185,7 @@ namespace Ixrora.BthDrv_Windows_win10
         }
 
 
-        byte[] IBthCharacteristic.GetLastData()
+        byte[] IBthCharacteristic.GetLastData(double timeout_msec)
         {
             byte[] data_chunk = null;
 
@@ -193,6 +193,14 @@ namespace Ixrora.BthDrv_Windows_win10
             {
                 if (m_last_data != null)
                     data_chunk = (byte[])m_last_data.Clone();
+            }
+
+            // With a timeout, waits for a notified value until the time is up.
+            DateTime time_start = DateTime.Now;
+            while (data_chunk == null && (DateTime.Now - time_start).TotalMilliseconds < timeout_msec)
+            {
+                m_bth_service.BthDevice.BthDrv.SleepWithEvents(1).Wait();
+                data_chunk = (this as IBthCharacteristic).GetLastData();
             }
 
             return data_chunk;

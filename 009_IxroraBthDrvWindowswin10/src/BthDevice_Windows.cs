@@ -77,11 +77,11 @@ namespace Ixrora.BthDrv_Windows_win10
         }
 
 
-        ulong? IBthDevice.BthDeviceAddress
+        string IBthDevice.BthDeviceAddress
         {
             get
             {
-                return device_address;
+                return device_address?.ToString("X12");
             }
         }
 
@@ -113,7 +113,7 @@ namespace Ixrora.BthDrv_Windows_win10
 
             if (ret)
             {
-                if (device_address != bth_device.BthDeviceAddress)
+                if ((this as IBthDevice).BthDeviceAddress != bth_device.BthDeviceAddress)
                 {
                     ret = false;
                 }
@@ -222,7 +222,8 @@ namespace Ixrora.BthDrv_Windows_win10
         }
 
 
-        IBthService IBthDevice.GetBthService(Guid uuid_service)
+        // Connect lists every service before it returns, so a timeout has nothing to wait for.
+        IBthService IBthDevice.GetBthService(Guid uuid_service, double timeout_msec)
         {
             IBthService ret = null;
 

@@ -168,9 +168,10 @@ namespace Ixrora.BthDrv_Windows_win10
         /// This blocks the calling thread for the given time; advertisement and notification events
         /// keep arriving on other threads meanwhile.
         /// </summary>
-        void IBthDrv.SleepWithEvents(int milliseconds)
+        Task IBthDrv.SleepWithEvents(int milliseconds)
         {
             Task.Delay(milliseconds).Wait();
+            return Task.CompletedTask;
         }
 
 

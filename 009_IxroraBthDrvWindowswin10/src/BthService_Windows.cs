@@ -27,6 +27,13 @@ namespace Ixrora.BthDrv_Windows_win10
         }
 
 
+        public BthService_Windows(BthDevice_Windows bth_device, Guid uuid_service, GattDeviceService windows_service) : this(bth_device)
+        {
+            this.uuid_service = uuid_service;
+            this.windows_service = windows_service;
+        }
+
+
         public void Dispose()
         {
             Dispose(true);
@@ -54,7 +61,7 @@ namespace Ixrora.BthDrv_Windows_win10
         }
 
 
-        IBthDevice IBthService.BthDevice
+        public IBthDevice BthDevice
         {
             get
             {
@@ -99,7 +106,8 @@ namespace Ixrora.BthDrv_Windows_win10
         }
 
 
-        IBthCharacteristic IBthService.GetBthCharacteristic(Guid uuid_characteristic)
+        // Windows is asked at once, so a timeout has nothing to wait for.
+        IBthCharacteristic IBthService.GetBthCharacteristic(Guid uuid_characteristic, double timeout_msec)
         {
             BthCharacteristic_Windows BthCharWindows = service_characteristics.Find(
                 x => (x as IBthCharacteristic).UuidBthCharacteristic == uuid_characteristic);

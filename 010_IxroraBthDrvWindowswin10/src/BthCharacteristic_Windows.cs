@@ -159,7 +159,7 @@ namespace Ixrora.BthDrv_Windows_win10
             }
         }
 
-        byte[] IBthCharacteristic.GetLastData()
+        byte[] IBthCharacteristic.GetLastData(double timeout_msec)
         {
             byte[] last_data = null;
 
@@ -171,6 +171,14 @@ namespace Ixrora.BthDrv_Windows_win10
                 {
                     last_data = (byte[])m_last_data.Clone();
                 }
+            }
+
+            // With a timeout, waits for a notified value until the time is up.
+            DateTime time_start = DateTime.Now;
+            while (last_data == null && (DateTime.Now - time_start).TotalMilliseconds < timeout_msec)
+            {
+                m_bth_service.BthDevice.BthDrv.SleepWithEvents(1).Wait();
+                last_data = ((IBthCharacteristic)this).GetLastData();
             }
 
             return last_data;

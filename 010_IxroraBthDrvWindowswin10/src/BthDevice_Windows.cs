@@ -76,11 +76,11 @@ namespace Ixrora.BthDrv_Windows_win10
             }
         }
 
-        Nullable<UInt64> IBthDevice.BthDeviceAddress
+        String IBthDevice.BthDeviceAddress
         {
             get 
             {
-                return device_address;
+                return device_address?.ToString("X12");
             }
         }
 
@@ -108,7 +108,7 @@ namespace Ixrora.BthDrv_Windows_win10
 
             if (eq_ok)
             {
-                if (device_address != bth_device.BthDeviceAddress) eq_ok = false;
+                if (((IBthDevice)this).BthDeviceAddress != bth_device.BthDeviceAddress) eq_ok = false;
             }
 
             if (eq_ok)
@@ -221,7 +221,8 @@ namespace Ixrora.BthDrv_Windows_win10
             return pyt_services;
         }
 
-        IBthService IBthDevice.GetBthService(Guid uuid_service)
+        // Connect lists every service before it returns, so a timeout has nothing to wait for.
+        IBthService IBthDevice.GetBthService(Guid uuid_service, double timeout_msec)
         {
             IBthService find_service = null;
 
