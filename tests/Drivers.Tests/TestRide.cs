@@ -38,10 +38,10 @@ static class TestRide
     // through the same device object after its disconnect.
     static readonly Lazy<IBthDrv> driver = new Lazy<IBthDrv>(() => new Ixrora.BthDrv_Mac.BthDrv_Mac());
 
-    /// <summary>Scans through the macOS driver for the service until a device whose name holds name_part turns up.</summary>
-    public static IBthDevice Scan(Guid service, string name_part)
+    /// <summary>Scans through the driver (the macOS one by default) for the service until a device whose name holds name_part turns up.</summary>
+    public static IBthDevice Scan(Guid service, string name_part, IBthDrv bth_drv = null)
     {
-        IBthDrv bth_drv = driver.Value;
+        bth_drv = bth_drv ?? driver.Value;
         bth_drv.StartScanningForDevices(service);
         try
         {
