@@ -40,6 +40,24 @@ namespace UserSoftware
         /// <summary> Where the web services send the sign-in back to </summary>
         public static string REDIRECT_URI = "http://localhost/oauth_redirect";
 
+        /// <summary>
+        /// Address of a server that stands in for the web services (e.g. http://127.0.0.1:8080/);
+        /// null keeps the services' own addresses.
+        /// </summary>
+        public static string WEB_SERVICES_BASE_ADDRESS = null;
+
+        /// <summary>
+        /// A web service's address: its own, or with WEB_SERVICES_BASE_ADDRESS set, its host and
+        /// path under that address (https://host/path gives base/host/path).
+        /// </summary>
+        public static string WebServiceAddress(string url)
+        {
+            if (string.IsNullOrEmpty(WEB_SERVICES_BASE_ADDRESS))
+                return url;
+            Uri uri = new Uri(url);
+            return WEB_SERVICES_BASE_ADDRESS.TrimEnd('/') + "/" + uri.Host + uri.PathAndQuery;
+        }
+
         /// <summary> Id of the long message about recording rides with the screen off </summary>
         public static string MSGID_ANDROID_WARNING_RIDE = "android_warning_ride";
 

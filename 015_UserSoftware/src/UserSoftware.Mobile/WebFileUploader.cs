@@ -26,7 +26,7 @@ namespace UserSoftware
         /// <param name="multipart">The file is sent as a multipart form</param>
         protected WebFileUploader(string url, string accessToken, bool compressed, bool token_in_header, bool multipart)
         {
-            m_url = url;
+            m_url = CGlobal.WebServiceAddress(url);
             AccessToken = accessToken;
             Compressed = compressed;
             m_token_in_header = token_in_header;

@@ -19,9 +19,9 @@ namespace UserSoftware
 
 		protected OwnAuthenticator(string windowTitle, string clientId, string clientSecret, string scope,
 			string authorizeUrl, string redirectUrl, string accessTokenUrl, string deauthorizationUrl)
-		: base(clientId, clientSecret, scope, new Uri(authorizeUrl), new Uri(redirectUrl), new Uri(accessTokenUrl), null, true)
+		: base(clientId, clientSecret, scope, new Uri(CGlobal.WebServiceAddress(authorizeUrl)), new Uri(redirectUrl), new Uri(CGlobal.WebServiceAddress(accessTokenUrl)), null, true)
 		{
-			DeauthorizationUrl = deauthorizationUrl;
+			DeauthorizationUrl = CGlobal.WebServiceAddress(deauthorizationUrl);
 			Title = windowTitle;
 			AllowCancel = true;
 
