@@ -238,7 +238,8 @@ namespace UserSoftware
             Task.Run(async () => { 
               try
               {
-                await WebUploadAsync(web_action, it.file_name);
+                if (!await WebUploadAsync(web_action, it.file_name))
+                  return;
 
                 // guardamos el historial, para que no haga falta volverlo a subir
                 var files_uploaded_to = file_item.files_uploaded_to;
@@ -267,9 +268,9 @@ namespace UserSoftware
     /// <summary>
     /// Reads the file, checks that the service is reachable and the login is valid (asking for a
     /// login if needed), then uploads. Every dialog is marshalled to the main thread because this
-    /// runs from a background task.
+    /// runs from a background task. Returns true when the file was uploaded.
     /// </summary>
-    async Task WebUploadAsync(IWebUpload web_upoad, string file_name)
+    async Task<bool> WebUploadAsync(IWebUpload web_upoad, string file_name)
     {
       MemoryStream ms = null;
       try
@@ -317,7 +318,7 @@ namespace UserSoftware
           Device.BeginInvokeOnMainThread(() => {
             UserWindows.ShowWarningAsync(this, string.Format(MsgLocale.error_webserver_not_available, web_upoad.WebNameString));
           });
-          return;
+          return false;
         }
 
         // An invalid login is deauthorized first, so the service will reject stale credentials
@@ -347,7 +348,7 @@ namespace UserSoftware
               UserWindows.ShowWarningAsync(this, string.Format(MsgLocale.error_user_not_logged_in, web_upoad.WebNameString));
             });
 
-            return;
+            return false;
           }
 
           // After a successful login the activity popup was closed, so it is reopened before the
@@ -375,6 +376,7 @@ namespace UserSoftware
             var x = string.Format(MsgLocale.frm_history_WebUpload_datafile_uploaded, web_upoad.WebNameString);
             UserWindows.ShowInfoAsync(this, x);
           });
+          return true;
 
         }
         else
@@ -389,6 +391,7 @@ namespace UserSoftware
           Device.BeginInvokeOnMainThread(() => {
             UserWindows.ShowWarningAsync(this, string.Format(MsgLocale.frm_history_WebUpload_datafile_not_uploaded, web_upoad.WebNameString));
           });
+          return false;
         }
       }
       catch (Exception ex)
