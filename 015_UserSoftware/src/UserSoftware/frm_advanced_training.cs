@@ -397,7 +397,7 @@ namespace UserSoftware {
                             meas_data.value_count += 1;
                             m_list_meas_data[value.meas_inx] = meas_data;
 
-                            if (m_cfg_data.graph_type == CfgDataMgr.ADVANCED_TRAINING_GRAPH_TYPE.LINEAR) {
+                            if (m_cfg_data.graph_type == CfgDataMgr.Cfg_Advanced_Training_Data_GraphType.LINEAR) {
                                 if (m_list_meas_data[value.meas_inx].linear_graph_serie_inx >= 0) {
                                     LineSeries serie = msgf2_graph.Model.Series[m_list_meas_data[value.meas_inx].linear_graph_serie_inx] as LineSeries;
                                     serie.Points.Add(new DataPoint(sec, real_value_user));
@@ -602,7 +602,7 @@ namespace UserSoftware {
 
             m_list_meas_data = new List<MEAS_DATA>();
             List<CfgDataMgr.Cfg_Advanced_Training_Data_Item> meas_list;
-            if (m_cfg_data.graph_type == CfgDataMgr.ADVANCED_TRAINING_GRAPH_TYPE.LINEAR) {
+            if (m_cfg_data.graph_type == CfgDataMgr.Cfg_Advanced_Training_Data_GraphType.LINEAR) {
                 meas_list = m_cfg_data.linear_meas_list;
             } else {
                 meas_list = m_cfg_data.polar_meas_list;
@@ -650,7 +650,7 @@ namespace UserSoftware {
             // Cleared before the graphs are rebuilt; in linear mode it stays null, and other code
             // uses that to tell the two chart types apart.
             m_msgf2_polar_graph = null; // para que ResetData cree de nuevo grafico
-            if (m_cfg_data.graph_type == CfgDataMgr.ADVANCED_TRAINING_GRAPH_TYPE.LINEAR) {
+            if (m_cfg_data.graph_type == CfgDataMgr.Cfg_Advanced_Training_Data_GraphType.LINEAR) {
                 MsgF2CreateGraph_linear();
             } else {
                 // The polar chart plots the slot 1 measurement, with angles taken from slot 0.
@@ -731,7 +731,7 @@ namespace UserSoftware {
                     StartPosition = yy - (axis1_height - hole),
                     MajorGridlineThickness = 2 * 1,
                     MajorGridlineStyle = LineStyle.Dot,
-                    MinorGridlineStyle = LineStyle.Hidden,
+                    MinorGridlineStyle = LineStyle.None,
                     MajorTickSize = 10,
                     MinorTickSize = 0
                 };

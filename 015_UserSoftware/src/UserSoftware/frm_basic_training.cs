@@ -13,6 +13,7 @@ using OxyPlot.Axes;
 using OxyPlot.Annotations;
 using OxyPlot.Series;
 using Dynastream.Fit;
+using Support;
 using DateTime = System.DateTime;
 
 namespace UserSoftware

@@ -1908,7 +1908,7 @@ namespace UserSoftware
                 // Device details come from the currently connected sensor, not from the CSV.
                 // Exporting while another sensor, or none, is connected changes or omits product,
                 // serial and versions.
-                IIxroraBikePowerMeter device = CConnectionStatusMgr.Instance.Ant_GetPwr(disable_log: false);
+                IIxroraBikePowerMeter device = CConnectionStatusMgr.Instance.Ant_GetPwr(false);
 
                 // File Id message
                 FileIdMesg fileIdMsg = new FileIdMesg();

@@ -43,7 +43,7 @@ namespace UserSoftware
             m_connecting_to_pwr = false;
 
 
-            this.MainMenu_SelectOption(Support.CGlobal.CAPTION_CONNECT_TO_PWR);
+            this.MainMenu_SelectOption(CGlobal.CAPTION_CONNECT_TO_PWR);
             this.MainMenu_Show();
 
 
@@ -51,7 +51,7 @@ namespace UserSoftware
             // through the CfgPwrData setter.
             m_cfg_pwr_data = CfgDataMgr.Instance.CfgPwrData;
 
-            if (m_cfg_pwr_data.comm_type == CConnectionStatusMgr.CONNECTION_CommType.CONNECTION_CommType_ANT)
+            if (m_cfg_pwr_data.comm_type == CConnectionStatusMgr.CONNECTION_CommType.COMMTYPE_ANTPLUS)
                 this.radio_ant.Checked = true;
             else
                 this.radio_bth.Checked = true;
@@ -145,7 +145,7 @@ namespace UserSoftware
                 if (this.txt_pwr_serial_number.Text.Length > 0)
                     serial_number = Convert.ToUInt32(this.txt_pwr_serial_number.Text);
 
-                m_cfg_pwr_data.comm_type = b_ant ? CConnectionStatusMgr.CONNECTION_CommType.CONNECTION_CommType_ANT : CConnectionStatusMgr.CONNECTION_CommType.CONNECTION_CommType_BTH;
+                m_cfg_pwr_data.comm_type = b_ant ? CConnectionStatusMgr.CONNECTION_CommType.COMMTYPE_ANTPLUS : CConnectionStatusMgr.CONNECTION_CommType.COMMTYPE_BLUETOOTH;
                 m_cfg_pwr_data.power_sn = serial_number;
 
                 // The settings are stored only after this call returns, so a connect that throws
@@ -268,10 +268,10 @@ namespace UserSoftware
 
                 // The other sections follow b_connect, which is true when disconnected and when
                 // connected to the meter.
-                MainMenu_EnableOption(Support.CGlobal.CAPTION_DOCUMENTATION, b_connect);
-                MainMenu_EnableOption(Support.CGlobal.CAPTION_BASIC_TRAINING_MODE, b_connect);
-                MainMenu_EnableOption(Support.CGlobal.CAPTION_ADVANCED_TRAINING_MODE, b_connect);
-                MainMenu_EnableOption(Support.CGlobal.CAPTION_SERVICE_MODE, b_connect);
+                MainMenu_EnableOption(CGlobal.CAPTION_DOCUMENTATION, b_connect);
+                MainMenu_EnableOption(CGlobal.CAPTION_BASIC_TRAINING_MODE, b_connect);
+                MainMenu_EnableOption(CGlobal.CAPTION_ADVANCED_TRAINING_MODE, b_connect);
+                MainMenu_EnableOption(CGlobal.CAPTION_SERVICE_MODE, b_connect);
             }
             catch (Exception)
             {

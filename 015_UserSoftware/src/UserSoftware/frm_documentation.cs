@@ -88,7 +88,8 @@ namespace UserSoftware
             LinkLabel llb = sender as LinkLabel;
             string url = (string)llb.Tag;
             llb.LinkVisited = true;
-            Process.Start(url);       
+            // Mono 6 no longer hands a URL to the desktop (mono/mono#19836), so it gets xdg-open.
+            if (Ixrora.SupportLib.OS.IsRunningOnMono()) Process.Start("xdg-open", url); else Process.Start(url);
         }
 
         private void richTextBox1_LinkClicked(

@@ -8,7 +8,7 @@ namespace UserSoftware
     using Ixrora.SupportLib.WindowsForms;
     using TestSoftware;
     using Support;
-    using CfgDataMgr;
+    using static CfgDataMgr;
     
     /// <summary>
     /// Modal dialog that edits one Cfg_Advanced_Training_Data in place. CfgAdvancedTrainingData

@@ -201,7 +201,7 @@ namespace UserSoftware
                     string file_name = dlg.FileName;
                     long magic_number; long file_dev_sw_version; long load_constant_a; long load_constant_b;
                     long firmware_file_crc; long firmware_type; long firmware_file_size; long firmware_version;
-                    long hw_m; long hw_version_flags; long manuf_m; long manuf_id; long hw_sub; long manuf_dev_flags;
+                    long hw_m; long hw_version_flags; long manuf_m; long manuf_id; long hw_sub; long manuf_dev_flags; long file_count;
                     List<long> manufid_list;
                     byte[] file_buffer;
 
@@ -211,7 +211,7 @@ namespace UserSoftware
                     IxroraBikePowerMeter_AntDev.FwLoadFile_ReadHeader(file_buffer, out magic_number, out file_dev_sw_version,
                         out load_constant_a, out load_constant_b, out firmware_file_crc, out firmware_type,
                         out firmware_file_size, out firmware_version, out hw_m, out hw_version_flags,
-                        out manuf_m, out manuf_id, out hw_sub, out manuf_dev_flags, out manufid_list);
+                        out manuf_m, out manuf_id, out hw_sub, out manuf_dev_flags, out file_count, out manufid_list);
                         
                     txt_file_name.Text = file_name;
                     // Moves the caret to the end so the file name, not the start of a long path,

@@ -1,0 +1,54 @@
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using System.Windows.Forms;
+using Ixrora.BikePowerMeter_Interfaces;
+using Ixrora.SupportLib.WindowsForms;
+using SimDevices;
+using UserSoftware;
+using Xunit;
+using STATUS = UserSoftware.CConnectionStatusMgr.CONNECTION_STATUS;
+
+[Collection("Desktop")]
+public class ConnectTests
+{
+    private readonly DesktopApp app;
+
+    public ConnectTests(DesktopApp app)
+    {
+        this.app = app;
+    }
+
+    [Fact]
+    public void D2_ConnectOverAntIdentifiesTheModelAndSavesIt()
+    {
+        app.Connect(false, "");
+        Assert.Equal(POWER_MODEL.POWER_MODEL_2INpower, CfgDataMgr.Instance.CfgPwrData.power_model);
+        using (StreamReader file = new StreamReader(CGlobal.CFG_FILE))
+        {
+            CfgDataMgr.Cfg_Data saved = (CfgDataMgr.Cfg_Data)new XmlSerializer(typeof(CfgDataMgr.Cfg_Data)).Deserialize(file);
+            Assert.Equal(POWER_MODEL.POWER_MODEL_2INpower, saved.pwr_data.power_model);
+        }
+        Assert.Equal("Connected to 2INpower " + Sim.PowerMeter.Serial, app.Ui(() => DesktopApp.All<StatusStrip>(app.Main).Single().Items[0].Text));
+        app.Disconnect();
+    }
+
+    [Fact]
+    public void D3_ConnectOverBluetoothBySerial()
+    {
+        app.Connect(true, Sim.PowerMeter.Serial.ToString());
+        Assert.IsType<Ixrora.BikePowerMeter_Bth.IxroraBikePowerMeter_BthDev>(CConnectionStatusMgr.Instance.Ant_GetPwr());
+        Assert.Equal(CConnectionStatusMgr.CONNECTION_CommType.COMMTYPE_BLUETOOTH, CfgDataMgr.Instance.CfgPwrData.comm_type);
+        app.Disconnect();
+    }
+
+    [Fact]
+    public void D4_DisconnectLeavesTheMeter()
+    {
+        app.Connect(false, "");
+        app.Disconnect();
+        Assert.Equal(STATUS.DISCONNECTED, CConnectionStatusMgr.Instance.ANT_GetConnectionStatus());
+        Assert.False(CConnectionStatusMgr.Instance.Ant_IsConnected());
+        Assert.Equal("Disconnected", app.Ui(() => DesktopApp.All<StatusStrip>(app.Main).Single().Items[0].Text));
+    }
+}
