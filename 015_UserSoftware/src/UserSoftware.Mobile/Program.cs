@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixrora.BarometerDrv_Interfaces;
 using Ixrora.BthDrv_Interfaces;
 using Ixrora.SupportLib.XamarinForms.DependencyServices;
 using Plugin.Geolocator.Abstractions;
+using Support;
+using TestSoftware;
 using Xamarin.Forms;
 
 namespace UserSoftware
@@ -36,6 +39,24 @@ namespace UserSoftware
             CParamNameMgr.Initialize(GetResourceStream("param_name.csv"), "param_name.csv");
             CParamUnitMgr.Initialize(GetResourceStream("param_unit.csv"), "param_unit.csv");
             COcpMgr.Initialize();
+            CCalibrationMgr.Initialize(GetResourceStream("calibration_param_cfg.txt"), "calibration_param_cfg");
+
+            // The raw measurements of the configured power meter's model; without one, the INpower's.
+            string raw_meas_cfg = "raw_meas_cfg_INpower";
+            switch (CfgDataMgr.Instance.CfgSensors.GetCfgPowerRateSensors().FirstOrDefault()?.sensor_type)
+            {
+                case CfgDataMgr.Cfg_Sensors.SENSOR_TYPE.POWER_METER_ROTOR_2INPOWER:
+                    raw_meas_cfg = "raw_meas_cfg_2INpower";
+                    break;
+                case CfgDataMgr.Cfg_Sensors.SENSOR_TYPE.POWER_METER_ROTOR_INPOWERDM:
+                    raw_meas_cfg = "raw_meas_cfg_INpowerDM";
+                    break;
+                case CfgDataMgr.Cfg_Sensors.SENSOR_TYPE.POWER_METER_ROTOR_INSPIDER:
+                    raw_meas_cfg = "raw_meas_cfg_INspider";
+                    break;
+            }
+            CPWRMeasMgr.Initialize(GetResourceStream(raw_meas_cfg + ".txt"), raw_meas_cfg);
+
             DeviceConnectionMgr.Initialize(BthDrv, GpsDrv, BaroMeterDrv);
             RecordingTask.Initialize();
 
