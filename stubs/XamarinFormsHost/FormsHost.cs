@@ -38,8 +38,8 @@ namespace XamarinFormsHost
         /// <summary>
         /// Sets up Xamarin.Forms as a platform's Forms.Init does: the main thread, Device's
         /// services, an Android phone idiom, system resources, saved Properties (kept in
-        /// data_directory, default the user's local application data) and ITextMeter. Later calls
-        /// only move the data directory.
+        /// data_directory, default the user's local application data), ITextMeter, the toast and
+        /// keep-screen-on. Later calls only move the data directory.
         /// </summary>
         public static void Init(string data_directory = null)
         {
@@ -58,6 +58,8 @@ namespace XamarinFormsHost
                 DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResourcesProvider());
                 DependencyService.RegisterSingleton<IDeserializer>(new Deserializer());
                 DependencyService.RegisterSingleton<ITextMeter>(new TextMeter());
+                DependencyService.RegisterSingleton<UserSoftware.IToastRenderer>(new ToastRenderer());
+                DependencyService.RegisterSingleton<UserSoftware.IScreenAlwaysOn>(new ScreenAlwaysOn());
             }
         }
 
