@@ -318,7 +318,7 @@ namespace UserSoftware {
                 long value_2_raw;
                 CPWRMeasMgr.PWR_MEAS_CFG_DATA meas_cfg_data;
 
-                meas_cfg_data = CPWRMeasMgr.Instance.GetMeasCfgDataFromId(meas_type_1);
+                meas_cfg_data = CPWRMeasMgr.Instance.GetMeasCfgDataFromId(meas_type_1, false);
                 // A message whose type has no config entry is dropped as a whole, so its other
                 // value is lost too.
                 if (meas_cfg_data == null) { return; }
@@ -329,7 +329,7 @@ namespace UserSoftware {
                 } else {
                     value_1_raw = (Int16)msg_f2.msgf2_data1_value;
                 }
-                meas_cfg_data = CPWRMeasMgr.Instance.GetMeasCfgDataFromId(meas_type_2);
+                meas_cfg_data = CPWRMeasMgr.Instance.GetMeasCfgDataFromId(meas_type_2, false);
                 if (meas_cfg_data == null) { return; }
                 if (meas_cfg_data.dig_type == "UINT16") {
                     value_2_raw = msg_f2.msgf2_data2_value;
@@ -724,8 +724,8 @@ namespace UserSoftware {
             model.Axes.Add(axis1);
             for (int inx = 0; inx < num; inx++) {
                 MEAS_DATA meas_item = m_list_meas_data[inx];
-                string meas_name = CPWRMeasMgr.Instance.GetNameFromId(meas_item.meas_id);
-                string meas_unit = CDataConversionMgr.Instance.GetUserUnit(meas_name);
+                string meas_name = meas_item.meas_name;
+                string meas_unit = meas_name != "" ? CDataConversionMgr.Instance.GetUserUnit(meas_name) : "";
                 axis1 = new LinearAxis {
                     EndPosition = yy,
                     StartPosition = yy - (axis1_height - hole),
@@ -896,9 +896,9 @@ namespace UserSoftware {
                 // from Training_AddValue.
                 for (int inx = 0; inx < CGlobal.PWR_FREQ_ADVACED_meas_max; inx++) {
                     MEAS_DATA meas_data = m_list_meas_data[inx];
-                    string meas_name = CPWRMeasMgr.Instance.GetNameFromId(meas_data.meas_id);
-                    string meas_unit = CDataConversionMgr.Instance.GetUserUnit(meas_name);
-                    log_file_row.Add(ApplyLanguage(meas_name) + "(" + ApplyLanguage(meas_unit) + ")");
+                    string meas_name = meas_data.meas_name;
+                    string meas_unit = meas_name != "" ? CDataConversionMgr.Instance.GetUserUnit(meas_name) : "";
+                    log_file_row.Add(meas_name != "" ? ApplyLanguage(meas_name) + "(" + ApplyLanguage(meas_unit) + ")" : "");
                 }
                 m_log_file.WriteRow(log_file_row);
 

@@ -1657,7 +1657,7 @@ namespace UserSoftware
 
                     try
                     {
-                        power = Convert.ToUInt16(row[1]);
+                        power = Convert.ToUInt16(Convert.ToDouble(row[1]));
                     }
                     catch (Exception)
                     {
@@ -1666,7 +1666,7 @@ namespace UserSoftware
 
                     try
                     {
-                        cadence = Convert.ToByte(row[2]);
+                        cadence = Convert.ToByte(Convert.ToDouble(row[2]));
                     }
                     catch (Exception)
                     {
@@ -1676,7 +1676,7 @@ namespace UserSoftware
                     //--
                     try
                     {
-                        byte temp = Convert.ToByte(row[4]);
+                        byte temp = Convert.ToByte(Convert.ToDouble(row[4]));
                         left_right_balance = (byte)(0x80 | temp);
                     }
                     catch (Exception)

@@ -1840,7 +1840,7 @@ namespace UserSoftware
                 row_to_be_written.Add(m_right_torque_effectiveness_perc_is_valid ? String.Format("{0:0.##}", msg_data.msg13_right_torque_effectiveness_perc) : "");
                 row_to_be_written.Add(m_left_pedal_smoothness_perc_is_valid ? String.Format("{0:0.##}", msg_data.msg13_left_pedal_smoothness_perc) : "");
                 row_to_be_written.Add(m_right_pedal_smoothness_perc_is_valid ? String.Format("{0:0.##}", msg_data.msg13_right_pedal_smoothness_perc) : "");
-                row_to_be_written.Add(m_right_pedal_smoothness_perc_is_valid ? String.Format("{0:0.##}", msg_data.msg13_oca_deg) : "");
+                row_to_be_written.Add(m_oca_deg_is_valid ? String.Format("{0:0.##}", msg_data.msg13_oca_deg) : "");
 
                 m_log_file.WriteRow(row_to_be_written);
             }

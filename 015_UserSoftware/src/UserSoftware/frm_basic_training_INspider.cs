@@ -1843,7 +1843,7 @@ namespace UserSoftware
                     {
                         // Convert.ToUInt16 and ToByte reject decimal text, so a power or cadence
                         // written with decimals is dropped for that row rather than rounded.
-                        instant_power_w = Convert.ToUInt16(row[1]);
+                        instant_power_w = Convert.ToUInt16(Convert.ToDouble(row[1]));
                     }
                     catch
                     {
@@ -1851,7 +1851,7 @@ namespace UserSoftware
 
                     try
                     {
-                        cadence_rpm = Convert.ToByte(row[2]);
+                        cadence_rpm = Convert.ToByte(Convert.ToDouble(row[2]));
                     }
                     catch
                     {
@@ -1863,7 +1863,7 @@ namespace UserSoftware
                     {
                         // Column 4 is the right pedal share. In FIT left_right_balance the 0x80
                         // bit marks the value as the right side's share.
-                        Byte left_right_balance_val = Convert.ToByte(row[4]);
+                        Byte left_right_balance_val = Convert.ToByte(Convert.ToDouble(row[4]));
                         left_right_balance = (Byte)(0x80 | left_right_balance_val);
                     }
                     catch
