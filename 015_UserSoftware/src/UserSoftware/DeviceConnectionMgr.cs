@@ -178,8 +178,8 @@ namespace UserSoftware
         /// </summary>
         public void ContinueConnectiontToAllDevices()
         {
-            // close a previouse connection
-            StopThreadConnectToDevices(true);
+            // stop the previouse connection try; the connected devices stay connected
+            StopThreadConnectToDevices(false);
 
             // continue the connection with the same device list
             List<CfgDataMgr.Cfg_Sensors_Item> pwr_sensors_to_connect = new List<CfgDataMgr.Cfg_Sensors_Item>();

@@ -135,11 +135,21 @@ namespace UserSoftware
         /// </summary>
         public static class Torque360Id
         {
+            /// <summary>
+            /// The configured id of a measurement name, or null when the name is not configured.
+            /// </summary>
+            static int? GetIdFromName(string name)
+            {
+                if (!CPWRMeasMgr.Instance.GetAllNames().Exists(n => n.ToUpper() == name.ToUpper()))
+                    return null;
+                return CPWRMeasMgr.Instance.GetIdFromName(name);
+            }
+
             public static byte? IdAngle
             {
                 get
                 {
-                    int? val = CPWRMeasMgr.Instance.GetIdFromName("Angle");
+                    int? val = GetIdFromName("Angle");
                     if (val.HasValue)
                     {
                         return (byte)val.Value;
@@ -154,10 +164,10 @@ namespace UserSoftware
                 {
                     // "Torque Total" takes precedence, and "Torque" is used only when it is not
                     // configured.
-                    int? val = CPWRMeasMgr.Instance.GetIdFromName("Torque Total");
+                    int? val = GetIdFromName("Torque Total");
                     if (!val.HasValue)
                     {
-                        val = CPWRMeasMgr.Instance.GetIdFromName("Torque");
+                        val = GetIdFromName("Torque");
                     }
                     if (val.HasValue)
                     {
@@ -171,7 +181,7 @@ namespace UserSoftware
             {
                 get
                 {
-                    int? val = CPWRMeasMgr.Instance.GetIdFromName("Power");
+                    int? val = GetIdFromName("Power");
                     if (val.HasValue)
                     {
                         return (byte)val.Value;
@@ -184,7 +194,7 @@ namespace UserSoftware
             {
                 get
                 {
-                    int? val = CPWRMeasMgr.Instance.GetIdFromName("Cadence");
+                    int? val = GetIdFromName("Cadence");
                     if (val.HasValue)
                     {
                         return (byte)val.Value;
@@ -197,7 +207,7 @@ namespace UserSoftware
             {
                 get
                 {
-                    int? val = CPWRMeasMgr.Instance.GetIdFromName("OCA");
+                    int? val = GetIdFromName("OCA");
                     if (val.HasValue)
                     {
                         return (byte)val.Value;
@@ -210,7 +220,7 @@ namespace UserSoftware
             {
                 get
                 {
-                    int? val = CPWRMeasMgr.Instance.GetIdFromName("Balance Right");
+                    int? val = GetIdFromName("Balance Right");
                     if (val.HasValue)
                     {
                         return (byte)val.Value;

@@ -116,16 +116,14 @@ namespace UserSoftware
             if (file_event == RECORDING_FILE_EVENT.RECORD)
             {
                 double? time = null;
-                GetValue(meas_buffer_si, ID_PARAM_NAME.TIME, out time);
-                // TIME is the offset in seconds from the start. HEADER must come before any
-                // RECORD, or m_total_time_start is null. TIME and TIME_ELAPSED must be present, or
-                // .Value throws.
+                GetValue(meas_buffer_si, ID_PARAM_NAME.TIME_ELAPSED, out time);
+                // TIME_ELAPSED is the offset in seconds from the start, pauses included. HEADER
+                // must come before any RECORD, or m_total_time_start is null. TIME_ELAPSED must be
+                // present, or .Value throws.
                 DateTime time_stamp = m_total_time_start.Value.AddSeconds(time.Value);
 
                 double? time_elapsed = null;
                 GetValue(meas_buffer_si, ID_PARAM_NAME.TIME_ELAPSED, out time_elapsed);
-                // The elapsed offset is kept only for the lap end. It is not used when writing the
-                // record.
                 DateTime time_stamp_elapsed = m_total_time_start.Value.AddSeconds(time_elapsed.Value);
 
                 if (!m_lap_time_start.HasValue)
@@ -302,11 +300,11 @@ namespace UserSoftware
                 GetValue(meas_buffer_si, ID_PARAM_NAME.BALANCE_LAP, out value, 2);
                 if (value.HasValue)
                 {
-                    byte tmp1 = (byte)value.Value;
-                    byte tmp2;
-                    // Same right-side flag as on the record balance. The lap field is wider, but
-                    // only the low byte is filled.
-                    tmp2 = (byte)(0x80 | tmp1);     // The fit already contains the balancing in right, so we have to change it
+                    ushort tmp1 = (ushort)(value.Value * 100);
+                    ushort tmp2;
+                    // The lap field is left_right_balance_100: the right-side share in hundredths
+                    // of a percent, flagged by bit 0x8000.
+                    tmp2 = (ushort)(0x8000 | tmp1);
                     tmp_LapMesg.SetLeftRightBalance((ushort)tmp2);
                 }
 
@@ -355,7 +353,7 @@ namespace UserSoftware
                 // The session uses TIME as the timer and moving time, and TIME_ELAPSED as the
                 // total elapsed time. For example, TIME 3600 with TIME_ELAPSED 3900 means 300 s
                 // was not counted by the timer.
-                DateTime dtime_stamp = m_total_time_start.Value.AddSeconds(dtime.Value);
+                DateTime dtime_stamp = m_total_time_start.Value.AddSeconds(dtime_elapsed.Value);
                 double total_timer_time = dtime.Value;
                 double total_timer_time_elapsed = dtime_elapsed.Value;
 
@@ -414,10 +412,10 @@ namespace UserSoftware
                 GetValue(meas_buffer_si, ID_PARAM_NAME.BALANCE_AVG, out value, 2);
                 if (value.HasValue)
                 {
-                    byte tmp1 = (byte)value.Value;
-                    byte tmp2;
-                    // Same right-side flag as on the record and lap balance.
-                    tmp2 = (byte)(0x80 | tmp1);     // The fit already contains the balancing in right, so we have to change it
+                    ushort tmp1 = (ushort)(value.Value * 100);
+                    ushort tmp2;
+                    // Same right-side flag and scale as on the lap balance.
+                    tmp2 = (ushort)(0x8000 | tmp1);
                     sessionMesg.SetLeftRightBalance((ushort)tmp2);
                 }
 

@@ -308,8 +308,11 @@ namespace UserSoftware
                 }
 
                 // Device disconnection happens only after the files are closed, so the footer
-                // still sees the last device values.
-                DeviceConnectionMgr.Instance.StopConnectiontToAllDevices();
+                // still sees the last device values. The lock is let go meanwhile: a device
+                // callback waiting for it inside its driver's lock then sees STOP and returns.
+                Monitor.Exit(this);
+                try { DeviceConnectionMgr.Instance.StopConnectiontToAllDevices(); }
+                finally { Monitor.Enter(this); }
 
                 // Unsubscribing keeps a later session from attaching duplicate data handlers.
                 DeviceConnectionMgr.Instance.EventDeviceConnectionStatus -= OnEventDeviceConnectionStatus;

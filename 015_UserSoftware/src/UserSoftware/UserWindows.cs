@@ -90,11 +90,8 @@ namespace UserSoftware
             page.BtnDefault = MsgLocale.btn_OK;
             page.SetTitleImage = "ic_error.png";
 
-            // This blocks the calling thread on each step, so calling it on the UI thread can
-            // deadlock while the popup waits for input.
-            page.OpenPopup().Wait();
-            page.WaitForClosePopup().Wait();
-            page.ClosePopup().Wait();
+            // Shown on the main thread without blocking the caller, which may be the UI thread.
+            Device.BeginInvokeOnMainThread(async () => { await page.OpenPopup(); await page.WaitForClosePopup(); await page.ClosePopup(); });
 
         }
 

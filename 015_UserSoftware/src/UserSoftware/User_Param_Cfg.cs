@@ -107,8 +107,8 @@ namespace UserSoftware
 
         public ID_PARAM_UNIT GetUserWeightUnit()
         {
-            // Only the MKS system gives kilograms; every other value falls through to pounds.
-            if (m_user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS)
+            // Only the international system gives kilograms; every other value falls through to pounds.
+            if (m_user_metric == METRIC_SYSTEM.INTERNATIONAL)
             {
                 return ID_PARAM_UNIT.KILOGRAMS;
             }
@@ -212,19 +212,19 @@ namespace UserSoftware
             m_user_units.Add(ID_PARAM_NAME.CALORIES, (ID_PARAM_UNIT.KILOCALORIES));
 
             
-            // Distance uses KILOMETRES only under MKS and MILES otherwise; elevation, ascent,
+            // Distance uses KILOMETRES only under INTERNATIONAL and MILES otherwise; elevation, ascent,
             // descent, temperature and speed follow the same rule.
-            m_user_units.Add(ID_PARAM_NAME.DISTANCE, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.KILOMETRES : ID_PARAM_UNIT.MILES);
-            m_user_units.Add(ID_PARAM_NAME.DISTANCE_LAP, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.KILOMETRES : ID_PARAM_UNIT.MILES);
+            m_user_units.Add(ID_PARAM_NAME.DISTANCE, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.KILOMETRES : ID_PARAM_UNIT.MILES);
+            m_user_units.Add(ID_PARAM_NAME.DISTANCE_LAP, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.KILOMETRES : ID_PARAM_UNIT.MILES);
 
-            m_user_units.Add(ID_PARAM_NAME.ELEVATION, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.METRES : ID_PARAM_UNIT.FOOT);
+            m_user_units.Add(ID_PARAM_NAME.ELEVATION, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.METRES : ID_PARAM_UNIT.FEET);
 
 
             m_user_units.Add(ID_PARAM_NAME.GRADE, (ID_PARAM_UNIT.PERCENT));
 
-            m_user_units.Add(ID_PARAM_NAME.ASCENT, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.METRES : ID_PARAM_UNIT.FOOT);
-            m_user_units.Add(ID_PARAM_NAME.DESCENT, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.METRES : ID_PARAM_UNIT.FOOT);
-            m_user_units.Add(ID_PARAM_NAME.TEMPERATURE, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.CELCIUS : ID_PARAM_UNIT.FARENHEIT);
+            m_user_units.Add(ID_PARAM_NAME.ASCENT, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.METRES : ID_PARAM_UNIT.FEET);
+            m_user_units.Add(ID_PARAM_NAME.DESCENT, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.METRES : ID_PARAM_UNIT.FEET);
+            m_user_units.Add(ID_PARAM_NAME.TEMPERATURE, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.DEGREES_CELSIUS : ID_PARAM_UNIT.DEGREES_FAHRENHEIT);
 
 
             // Time and count parameters use NONE, so their formatting is decided by the parameter
@@ -282,9 +282,9 @@ namespace UserSoftware
             m_user_units.Add(ID_PARAM_NAME.OCP_AVG, (ID_PARAM_UNIT.NONE));
             m_user_units.Add(ID_PARAM_NAME.OCP_LAP, (ID_PARAM_UNIT.NONE));
             
-            m_user_units.Add(ID_PARAM_NAME.SPEED, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.KILOMETRES_PER_HOUR : ID_PARAM_UNIT.MILES_PER_HOUR);
-            m_user_units.Add(ID_PARAM_NAME.SPEED_AVG, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.KILOMETRES_PER_HOUR : ID_PARAM_UNIT.MILES_PER_HOUR);
-            m_user_units.Add(ID_PARAM_NAME.SPEED_LAP, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.KILOMETRES_PER_HOUR : ID_PARAM_UNIT.MILES_PER_HOUR);
+            m_user_units.Add(ID_PARAM_NAME.SPEED, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.KILOMETRES_PER_HOUR : ID_PARAM_UNIT.MILES_PER_HOUR);
+            m_user_units.Add(ID_PARAM_NAME.SPEED_AVG, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.KILOMETRES_PER_HOUR : ID_PARAM_UNIT.MILES_PER_HOUR);
+            m_user_units.Add(ID_PARAM_NAME.SPEED_LAP, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.KILOMETRES_PER_HOUR : ID_PARAM_UNIT.MILES_PER_HOUR);
 
 
             m_user_units.Add(ID_PARAM_NAME.TIME, (ID_PARAM_UNIT.NONE));
@@ -304,7 +304,7 @@ namespace UserSoftware
 
             m_user_units.Add(ID_PARAM_NAME.POWER_MAX, (ID_PARAM_UNIT.WATTS));
             m_user_units.Add(ID_PARAM_NAME.CADENCE_MAX, (ID_PARAM_UNIT.REVOLUTIONS_PER_MINUTE));
-            m_user_units.Add(ID_PARAM_NAME.SPEED_MAX, (user_metric == METRIC_SYSTEM.METRIC_SYSTEM_MKS) ? ID_PARAM_UNIT.KILOMETRES_PER_HOUR : ID_PARAM_UNIT.MILES_PER_HOUR);
+            m_user_units.Add(ID_PARAM_NAME.SPEED_MAX, (user_metric == METRIC_SYSTEM.INTERNATIONAL) ? ID_PARAM_UNIT.KILOMETRES_PER_HOUR : ID_PARAM_UNIT.MILES_PER_HOUR);
 
         }
     }

@@ -24,8 +24,7 @@ namespace UserSoftware
 
         /// <summary>
         /// Device lights and buttons are created in a fixed order, so in RIDE mode the buttons sit
-        /// left to right as lap, save, exit. The constructor supports only the three modes it
-        /// switches on; any other leaves m_btn_exit null before it is used.
+        /// left to right as lap, save, exit.
         /// </summary>
         public frm_generic_recording_task_1w(NavigationPage navigation_page, String title, RECORDING_MODE recording_mode) : base(title)
         {
@@ -35,6 +34,7 @@ namespace UserSoftware
             {
                 case RECORDING_MODE.PRE_TRAINING:
                 case RECORDING_MODE.FREE_TRAINING:
+                case RECORDING_MODE.TORQUE_360:
                     m_device_pwr = AddDeviceStatus(MsgLocale.frm_generic_recording_task_device_pwr);
                     m_device_hr = AddDeviceStatus(MsgLocale.frm_generic_recording_task_device_hr);
                     m_btn_save = AddButton(MsgLocale.btn_StartSaving);

@@ -87,7 +87,7 @@ namespace UserSoftware
 
       // train date:
       ID_PARAM_NAME param_name = ID_PARAM_NAME.TIME_START;
-      var value = param_values_user.Get(param_name);
+      var value = param_values_user.Get(param_name, false);
       if (value != null)
       {
         ID_PARAM_UNIT user_unit = cfg.GetUserUnitFromParamName(param_name);
@@ -98,7 +98,7 @@ namespace UserSoftware
 
       // train_time:
       param_name = ID_PARAM_NAME.TIME_ELAPSED;
-      value = param_values_user.Get(param_name);
+      value = param_values_user.Get(param_name, false);
       if (value != null)
       {
         ID_PARAM_UNIT user_unit = cfg.GetUserUnitFromParamName(param_name);

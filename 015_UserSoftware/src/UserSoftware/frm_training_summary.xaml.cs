@@ -79,7 +79,7 @@ namespace UserSoftware
 
       foreach (var param_name in param_names)
       {
-        var value = param_values_user.Get(param_name);
+        var value = param_values_user.Get(param_name, false);
         if (value != null)
         {
           ID_PARAM_UNIT user_unit = cfg.GetUserUnitFromParamName(param_name);
