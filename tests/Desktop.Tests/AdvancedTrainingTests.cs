@@ -63,7 +63,7 @@ public class AdvancedTrainingTests : IDisposable
             DesktopApp.Named<cntrl_edit_cfg_data_meas>(setup, "meas6").MeasSelected = false;
             DesktopApp.Named<ButtonFlat>(setup, "btn_ok").PerformClick();
         });
-        DesktopApp.Until(() => !app.Ui(() => setup.Visible));
+        DesktopApp.Until(() => CfgDataMgr.Instance.CfgAdvancedTrainingData.graph_type == CfgDataMgr.Cfg_Advanced_Training_Data_GraphType.POLAR);
 
         Assert.Contains("<graph_type>POLAR</graph_type>", File.ReadAllText(CGlobal.CFG_FILE));
         Assert.False(CfgDataMgr.Instance.CfgAdvancedTrainingData.polar_meas_list[5].is_meas_selected);
@@ -86,7 +86,7 @@ public class AdvancedTrainingTests : IDisposable
         app.Ui(() => record.PerformClick());
 
         string[][] rows = File.ReadAllLines(csv).Select(l => l.Split(';')).ToArray();
-        Assert.Equal(new[] { "Time(s)", "Torque(Nm)", "Crank Angle(deg)", "Power(W)", "Cadence(rpm)", "OCA(deg)", "Balance Right(%)" }, rows[0]);
+        Assert.Equal(new[] { "Time(s)", "Torque(Nm)", "Angle(deg)", "Power(W)", "Cadence(rpm)", "OCA(deg)", "Balance Right(%)" }, rows[0]);
         Assert.True(rows.Length > 20);
         Assert.All(rows.Skip(1), r => Assert.InRange(double.Parse(r[2]), 0, 360));
         Assert.Contains(rows.Skip(1), r => double.Parse(r[3]) > 0);

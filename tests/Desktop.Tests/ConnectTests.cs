@@ -23,13 +23,13 @@ public class ConnectTests
     public void D2_ConnectOverAntIdentifiesTheModelAndSavesIt()
     {
         app.Connect(false, "");
-        Assert.Equal(POWER_MODEL.POWER_MODEL_2INpower, CfgDataMgr.Instance.CfgPwrData.power_model);
+        Assert.Equal(POWER_MODEL.POWER_MODEL_INpower, CfgDataMgr.Instance.CfgPwrData.power_model);
         using (StreamReader file = new StreamReader(CGlobal.CFG_FILE))
         {
             CfgDataMgr.Cfg_Data saved = (CfgDataMgr.Cfg_Data)new XmlSerializer(typeof(CfgDataMgr.Cfg_Data)).Deserialize(file);
-            Assert.Equal(POWER_MODEL.POWER_MODEL_2INpower, saved.pwr_data.power_model);
+            Assert.Equal(POWER_MODEL.POWER_MODEL_INpower, saved.pwr_data.power_model);
         }
-        Assert.Equal("Connected to 2INpower " + Sim.PowerMeter.Serial, app.Ui(() => DesktopApp.All<StatusStrip>(app.Main).Single().Items[0].Text));
+        Assert.Equal("Connected to INpower " + Sim.PowerMeter.Serial, app.Ui(() => DesktopApp.All<StatusStrip>(app.Main).Single().Items[0].Text));
         app.Disconnect();
     }
 

@@ -27,6 +27,7 @@ public sealed class DesktopApp : IDisposable
         Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
         File.Delete(CGlobal.CFG_FILE);
         Settings.Default.language = Language;
+        Environment.SetEnvironmentVariable(SimDevices.SimRide.EnvironmentVariable, Path.GetFullPath("desktop_ride.csv"));
 
         // Run as the domain's entry assembly: the program names its folders after its product.
         m_ui = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(typeof(MainForm).Assembly.Location));
@@ -39,8 +40,10 @@ public sealed class DesktopApp : IDisposable
 
     public MainForm Main { get { return MainForm.Instance; } }
 
-    public T Ui<T>(Func<T> f) { return (T)Main.Invoke(f); }
-    public void Ui(Action a) { Main.Invoke(a); }
+    // Posted and awaited: Mono's Invoke runs a call in place while the window's creator thread is
+    // not yet recorded, which would leave the program's timers on the test's thread.
+    public T Ui<T>(Func<T> f) { return (T)Main.EndInvoke(Main.BeginInvoke(f)); }
+    public void Ui(Action a) { Main.EndInvoke(Main.BeginInvoke(a)); }
     /// <summary>Runs on the UI thread without waiting, for a click that opens a modal window.</summary>
     public void Post(Action a) { Main.BeginInvoke(a); }
 

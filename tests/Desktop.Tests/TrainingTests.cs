@@ -32,9 +32,9 @@ public class TrainingTests
         try
         {
             foreach (var variant in new[] {
-                Tuple.Create(POWER_MODEL.POWER_MODEL_INpower, typeof(frm_basic_training)),
+                Tuple.Create(POWER_MODEL.POWER_MODEL_2INpower, typeof(frm_basic_training_2INpower)),
                 Tuple.Create(POWER_MODEL.POWER_MODEL_INspider, typeof(frm_basic_training_INspider)),
-                Tuple.Create(POWER_MODEL.POWER_MODEL_2INpower, typeof(frm_basic_training_2INpower)) })
+                Tuple.Create(POWER_MODEL.POWER_MODEL_INpower, typeof(frm_basic_training)) })
             {
                 SetModel(variant.Item1);
                 usercontrol_menu training = app.Ui(() => { app.Main.ShowBasicTrainingFrm(); return app.Shown<usercontrol_menu>(); });
@@ -48,7 +48,7 @@ public class TrainingTests
         }
         finally
         {
-            SetModel(POWER_MODEL.POWER_MODEL_2INpower);
+            SetModel(POWER_MODEL.POWER_MODEL_INpower);
             app.Disconnect();
         }
     }
@@ -65,11 +65,11 @@ public class TrainingTests
         string[][] rows = File.ReadAllLines(csv).Select(l => l.Split(';')).ToArray();
         Assert.Equal("Time(s)", rows[0][0]);
         Assert.Equal("Power(W)", rows[0][1]);
+        Assert.Equal("OCA(deg)", rows[0][9]);
         Assert.True(rows.Length > 3);
-        // From the second row on, each page has been read: the power is the ride's, and the OCA,
-        // which the meter's pages do not carry, is left empty.
+        // From the second row on, each page has been read: power and OCA (whole degrees) are the ride's.
         Assert.All(rows.Skip(2), r => Assert.Contains(double.Parse(r[1]), Sim.Ride.Samples.Select(s => s.Power.Value)));
-        Assert.All(rows.Skip(2), r => Assert.Equal("", r[9]));
+        Assert.All(rows.Skip(2), r => Assert.InRange(double.Parse(r[9]), Sim.Ride.Samples.Min(s => s.Oca.Value) - 1, Sim.Ride.Samples.Max(s => s.Oca.Value) + 1));
     }
 
     [Fact]
