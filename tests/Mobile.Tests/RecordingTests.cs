@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using Ixrora.BaroMeterDrv_Droid;
 using Ixrora.BthDrv_Droid;
-using Ixrora.SupportLib.XamarinForms.DependencyServices;
 using Plugin.Geolocator;
 using SimDevices;
-using TestSoftware;
 using UserSoftware;
 using Xamarin.Forms;
 using XamarinFormsHost;
@@ -24,33 +20,18 @@ namespace Mobile.Tests
     /// </summary>
     static class RecordingHost
     {
-        // Raw data ids of the torque 360 mode, as the ride file's meter sends them.
-        const string RAW_MEAS_CFG =
-            "1,Angle,Crank angle,deg,10,UINT16,0,360,ANGLE\n" +
-            "2,Torque,Torque of both legs,Nm,100,INT16,-100,300,MEAS\n" +
-            "5,Power,Power of both legs,W,1,UINT16,0,3000\n" +
-            "6,Cadence,Crank cadence,rpm,1,UINT16,0,250\n" +
-            "7,Balance Right,Right share of the power,%,100,UINT16,0,100\n" +
-            "8,OCA,Optimum chainring angle,deg,10,UINT16,0,360\n";
-
         public static void Start()
         {
             // The test process runs one app, on the ride of recording_ride.csv, whichever test starts it.
+            FormsHost.Init(Path.Combine(Path.GetTempPath(), "Mobile.Tests-" + Guid.NewGuid().ToString("N")));
+            global::MobileHost.Services.Register();
             if (Program.Instance == null)
             {
                 Environment.SetEnvironmentVariable(SimRide.EnvironmentVariable, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "recording_ride.csv"));
-                FormsHost.Init(Path.Combine(Path.GetTempPath(), "Mobile.Tests-" + Guid.NewGuid().ToString("N")));
-                DependencyService.Register<IFileStream, HostFileStream>();
-                DependencyService.Register<ITimer, HostTimer>();
-                DependencyService.RegisterSingleton<IDirectory>(new HostDirectory());
-                DependencyService.RegisterSingleton<IAssembly>(new HostAssembly());
-                DependencyService.RegisterSingleton<ILocalization>(new HostLocalization());
-                DependencyService.RegisterSingleton<IScreenAlwaysOn>(new HostScreenAlwaysOn());
                 FormsHost.Start(() => new Program(new BthDrv_Droid(), new GeolocatorImplementation(), new BaroMeterDrv_Droid()));
             }
             Assert.EndsWith("recording_ride.csv", Sim.Ride.FileName);
             Assert.True(WaitFor(() => Program.Instance.MainPage is NavigationPage, 10000));
-            CPWRMeasMgr.Initialize(new MemoryStream(Encoding.ASCII.GetBytes(RAW_MEAS_CFG)), "raw_meas_cfg");
             FormsHost.MainThread.Invoke(() =>
             {
                 // Other tests start applications of their own: this one is shown again, on an empty phone.
@@ -137,56 +118,6 @@ namespace Mobile.Tests
         public static void TapRow(frm_history page, VMListSimple row)
         {
             FormsHost.MainThread.Invoke(() => page.ListView.NotifyRowTapped(0, page.ListItems.IndexOf(row), null));
-        }
-
-        class HostFileStream : IFileStream
-        {
-            FileStream m_stream;
-            public Stream Stream { get { return m_stream; } }
-            public void Initialize(string path, Ixrora.SupportLib.XamarinForms.DependencyServices.FileMode mode, Ixrora.SupportLib.XamarinForms.DependencyServices.FileAccess access)
-            {
-                m_stream = new FileStream(path, mode == Ixrora.SupportLib.XamarinForms.DependencyServices.FileMode.Open ? System.IO.FileMode.Open : System.IO.FileMode.OpenOrCreate);
-            }
-            public void Close() { m_stream.Dispose(); }
-        }
-
-        class HostDirectory : IDirectory
-        {
-            public bool DirectoryExists(string path) { return Directory.Exists(path); }
-            public void DirectoryCreate(string path) { Directory.CreateDirectory(path); }
-            public bool FileExists(string path) { return File.Exists(path); }
-            public void FileDelete(string path) { File.Delete(path); }
-            public string AppBaseDirectory(string sub_directory) { return Path.Combine(FormsHost.DataDirectory, sub_directory); }
-        }
-
-        class HostTimer : ITimer
-        {
-            readonly System.Timers.Timer m_timer = new System.Timers.Timer();
-            public HostTimer() { m_timer.Elapsed += (sender, e) => Tick?.Invoke(this, e); }
-            public bool Enabled { get { return m_timer.Enabled; } set { m_timer.Enabled = value; } }
-            public double Interval { get { return m_timer.Interval; } set { m_timer.Interval = value; } }
-            public event EventHandler Tick;
-        }
-
-        class HostAssembly : IAssembly
-        {
-            public void Initialize(Type type) { }
-            public string Product { get { return "UserSoftware"; } }
-            public string Copyright { get { return ""; } }
-            public int VersionMajor { get { return 1; } }
-            public int VersionMinor { get { return 0; } }
-        }
-
-        class HostLocalization : ILocalization
-        {
-            public CultureInfo GetLocale() { return CultureInfo.CurrentUICulture; }
-            public CultureInfo SetLocale(string lang) { return CultureInfo.CurrentUICulture; }
-        }
-
-        class HostScreenAlwaysOn : IScreenAlwaysOn
-        {
-            public void Enable() { }
-            public void Disable() { }
         }
     }
 
