@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Ixrora.BaroMeterDrv_Droid;
-using Ixrora.BthDrv_Droid;
-using Plugin.Geolocator;
-using SimDevices;
 using UserSoftware;
 using Xamarin.Forms;
 using XamarinFormsHost;
@@ -14,113 +10,6 @@ using Xunit;
 
 namespace Mobile.Tests
 {
-    /// <summary>
-    /// The app started on the headless phone with the Android drivers over the simulated ride of
-    /// recording_ride.csv, and the power meter and heart-rate strap configured as sensors.
-    /// </summary>
-    static class RecordingHost
-    {
-        public static void Start()
-        {
-            // The test process runs one app, on the ride of recording_ride.csv, whichever test starts it.
-            FormsHost.Init(Path.Combine(Path.GetTempPath(), "Mobile.Tests-" + Guid.NewGuid().ToString("N")));
-            global::MobileHost.Services.Register();
-            if (Program.Instance == null)
-            {
-                Environment.SetEnvironmentVariable(SimRide.EnvironmentVariable, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "recording_ride.csv"));
-                FormsHost.Start(() => new Program(new BthDrv_Droid(), new GeolocatorImplementation(), new BaroMeterDrv_Droid()));
-            }
-            Assert.EndsWith("recording_ride.csv", Sim.Ride.FileName);
-            Assert.True(WaitFor(() => Program.Instance.MainPage is NavigationPage, 10000));
-            FormsHost.MainThread.Invoke(() =>
-            {
-                // Other tests start applications of their own: this one is shown again, on an empty phone.
-                Application.Current = Program.Instance;
-                CfgDataMgr.Instance.Load();
-                CfgDataMgr.Instance.CfgHistory = new CfgDataMgr.Cfg_History();
-                var sensors = new CfgDataMgr.Cfg_Sensors();
-                sensors.Sensors.Add(new CfgDataMgr.Cfg_Sensors_Item { bluetooth_name = "2INpower_5150", sensor_type = CfgDataMgr.Cfg_Sensors.SENSOR_TYPE.POWER_METER_ROTOR_2INPOWER });
-                sensors.Sensors.Add(new CfgDataMgr.Cfg_Sensors_Item { bluetooth_name = "HRM_130", sensor_type = CfgDataMgr.Cfg_Sensors.SENSOR_TYPE.HEART_RATE });
-                CfgDataMgr.Instance.CfgSensors = sensors;
-                ((NavigationPage)Program.Instance.MainPage).PopToRootAsync(false);
-            });
-            WaitForPage<frm_main_menu>();
-        }
-
-        public static bool WaitFor(Func<bool> condition, int timeout_msec = 20000)
-        {
-            DateTime start = DateTime.Now;
-            while (!condition())
-            {
-                if ((DateTime.Now - start).TotalMilliseconds > timeout_msec)
-                    return false;
-                Thread.Sleep(50);
-            }
-            return true;
-        }
-
-        /// <summary> Waits for the page the user sees to be a T and returns it </summary>
-        public static T WaitForPage<T>() where T : Page
-        {
-            Page page = null;
-            bool shown = WaitFor(() => (page = FormsHost.MainThread.Invoke(() => FormsHost.CurrentPage)) is T);
-            Assert.True(shown, "Shown: " + page + " " + string.Join(" | ", Texts(page)));
-            return (T)page;
-        }
-
-        /// <summary> The element and all below it, with the pages a carousel holds </summary>
-        public static IEnumerable<Element> Descendants(Element element)
-        {
-            yield return element;
-            var children = ((IElementController)element).LogicalChildren.AsEnumerable();
-            if (element is ItemsView items_view && items_view.ItemsSource != null)
-                children = children.Concat(items_view.ItemsSource.OfType<Element>());
-            foreach (Element child in children)
-                foreach (Element descendant in Descendants(child))
-                    yield return descendant;
-        }
-
-        /// <summary> The value that the page's panel of this parameter shows </summary>
-        public static string PanelValue(Page page, ID_PARAM_NAME param_name)
-        {
-            return FormsHost.MainThread.Invoke(() =>
-            {
-                var panel = Descendants(page).OfType<Icntrl_panel>().First(p => p.ParamName == param_name);
-                var label = Descendants((Element)panel).OfType<Label>().Last();
-                return label.FormattedText?.Spans.First().Text;
-            });
-        }
-
-        static IEnumerable<string> Texts(Page page)
-        {
-            return page == null ? new string[0] : Descendants(page).OfType<Label>().Select(l => l.Text).Where(t => t != null);
-        }
-
-        /// <summary> Taps the button or the label with this text on the page the user sees </summary>
-        public static void Tap(string text)
-        {
-            Assert.True(WaitFor(() => FormsHost.MainThread.Invoke(() =>
-            {
-                var elements = Descendants(FormsHost.CurrentPage).ToList();
-                var button = elements.OfType<Button>().FirstOrDefault(b => b.Text != null && b.Text.StartsWith(text, StringComparison.OrdinalIgnoreCase) && b.IsEnabled);
-                if (button != null)
-                {
-                    ((IButtonController)button).SendClicked();
-                    return true;
-                }
-                var label = elements.OfType<Label>().FirstOrDefault(l => l.Text == text && l.GestureRecognizers.Count > 0);
-                label?.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(label);
-                return label != null;
-            })), "'" + text + "' on " + FormsHost.MainThread.Invoke(() => FormsHost.CurrentPage));
-        }
-
-        /// <summary> Taps a row of the page's list </summary>
-        public static void TapRow(frm_history page, VMListSimple row)
-        {
-            FormsHost.MainThread.Invoke(() => page.ListView.NotifyRowTapped(0, page.ListItems.IndexOf(row), null));
-        }
-    }
-
     /// <summary> The messages of a FIT file: global number and raw field values by field number </summary>
     static class FitReader
     {
@@ -158,52 +47,54 @@ namespace Mobile.Tests
         }
     }
 
+    /// <summary>
+    /// Rides on the headless phone from the simulated sensors of recording_ride.csv: power meter,
+    /// heart-rate strap, GPS and barometer.
+    /// </summary>
     public class RecordingTests
     {
         const int FIT_SESSION = 18, FIT_LAP = 19, FIT_RECORD = 20, FIT_TIMESTAMP = 253;
 
-        static void Send(RECORDING_TASK_CMD cmd, RECORDING_MODE mode)
+        /// <summary> The app on an empty phone, with the ride's power meter and strap as its sensors </summary>
+        static void StartWithSensors()
         {
-            MessagingCenter.Send(new RecordingTaskCmdMessage() { RecordingTaskCmd = cmd, RecordingMode = mode }, nameof(RecordingTaskCmdMessage));
+            Phone.Start();
+            FormsHost.MainThread.Invoke(() =>
+            {
+                var sensors = new CfgDataMgr.Cfg_Sensors();
+                sensors.Sensors.Add(new CfgDataMgr.Cfg_Sensors_Item { bluetooth_name = "2INpower_5150", sensor_type = CfgDataMgr.Cfg_Sensors.SENSOR_TYPE.POWER_METER_ROTOR_2INPOWER });
+                sensors.Sensors.Add(new CfgDataMgr.Cfg_Sensors_Item { bluetooth_name = "HRM_130", sensor_type = CfgDataMgr.Cfg_Sensors.SENSOR_TYPE.HEART_RATE });
+                CfgDataMgr.Instance.CfgSensors = sensors;
+            });
+        }
+
+        static IEnumerable<Element> Descendants(Element element)
+        {
+            return new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
         }
 
         [Fact]
         public void A_ride_from_the_sensors_is_saved_as_a_fit_file_with_its_laps_pause_and_a_history_entry()
         {
-            RecordingHost.Start();
-            Meas_Buffer last = null;
-            MessagingCenter.Subscribe<RecordingTaskDataUpdatedMessage>(this, nameof(RecordingTaskDataUpdatedMessage), m => last = m.UserMeasBuffer);
-            try
-            {
-                // Ride -> Start: the page starts the recording task, which connects the sensors.
-                RecordingHost.Tap(MsgLocale.TITLE_RIDE);
-                RecordingHost.WaitForPage<frm_ride>();
-                RecordingHost.Tap(MsgLocale.TITLE_RIDE_START);
-                var page = RecordingHost.WaitForPage<frm_ride_recording>();
-                Assert.True(RecordingHost.WaitFor(() => last != null && ((CParamValueDouble)last.Get(ID_PARAM_NAME.POWER)).Value1 == 200
-                                                         && ((CParamValueDouble)last.Get(ID_PARAM_NAME.HEART_RATE)).Value1 == 130
-                                                         && ((CParamValueDouble)last.Get(ID_PARAM_NAME.SPEED)).Value1 > 28));
-                Thread.Sleep(100);
-                Assert.Equal("200", RecordingHost.PanelValue(page, ID_PARAM_NAME.POWER));
-                Assert.Equal("29", RecordingHost.PanelValue(page, ID_PARAM_NAME.SPEED));
+            StartWithSensors();
+            // Ride -> Start: the page starts the recording task, which connects the sensors.
+            Phone.Tap(MsgLocale.TITLE_RIDE);
+            Phone.WaitFor<frm_ride>();
+            Phone.Tap(MsgLocale.TITLE_RIDE_START);
+            Phone.WaitFor<frm_ride_recording>();
+            Phone.Wait(() => Phone.Texts().Contains("200 W") && Phone.Texts().Contains("29 km/h"), "the ride's power and speed");
 
-                RecordingHost.Tap(MsgLocale.btn_StartSaving);
-                Thread.Sleep(2500);
-                RecordingHost.Tap(MsgLocale.btn_Lap);
-                Thread.Sleep(1200);
-                RecordingHost.Tap(MsgLocale.btn_Pause);
-                Thread.Sleep(2000);
-                RecordingHost.Tap(MsgLocale.btn_Continue);
-                Thread.Sleep(1500);
-                RecordingHost.Tap(MsgLocale.btn_Exit);
-                RecordingHost.WaitForPage<popup_user_message>();
-                RecordingHost.Tap(MsgLocale.btn_Yes);
-                RecordingHost.WaitForPage<frm_ride>();
-            }
-            finally
-            {
-                MessagingCenter.Unsubscribe<RecordingTaskDataUpdatedMessage>(this, nameof(RecordingTaskDataUpdatedMessage));
-            }
+            Phone.Tap(MsgLocale.btn_StartSaving);
+            Thread.Sleep(2500);
+            Phone.Tap(MsgLocale.btn_Lap + " (1)");
+            Thread.Sleep(1200);
+            Phone.Tap(MsgLocale.btn_Pause);
+            Thread.Sleep(2000);
+            Phone.Tap(MsgLocale.btn_Continue);
+            Thread.Sleep(1500);
+            Phone.Tap(MsgLocale.btn_Exit);
+            Phone.Tap(MsgLocale.btn_Yes);
+            Phone.WaitFor<frm_ride>();
 
             var entry = CfgDataMgr.Instance.CfgHistory.HistoryFiles.list_files.Single();
             Assert.Equal(RECORDING_MODE.RIDE, entry.recording_mode);
@@ -222,25 +113,25 @@ namespace Mobile.Tests
             Assert.InRange(session[FIT_TIMESTAMP] - session[2] - session[7] / 1000.0, -1, 1);
             Assert.InRange(records.Last()[FIT_TIMESTAMP] - session[2] - session[7] / 1000.0, -2, 0);
         }
-            [Fact]
+
+        [Fact]
         public void Torque_360_draws_the_meters_raw_data_and_saves_it_as_csv()
         {
-            RecordingHost.Start();
-            RecordingHost.Tap(MsgLocale.TITLE_TORQUE_360);
-            var page = RecordingHost.WaitForPage<frm_torque_360>();
-            var graph = FormsHost.MainThread.Invoke(() => RecordingHost.Descendants(page).OfType<cntrl_panel_graph_t360>().Single());
+            StartWithSensors();
+            Phone.Tap(MsgLocale.TITLE_TORQUE_360);
+            var page = Phone.WaitFor<frm_torque_360>();
+            var graph = FormsHost.MainThread.Invoke(() => Descendants(page).OfType<cntrl_panel_graph_t360>().Single());
             Func<int> points = () => FormsHost.MainThread.Invoke(() => ((OxyPlot.Xamarin.Forms.PlotView)graph.Content).Model.Series.OfType<OxyPlot.Series.LineSeries>().Sum(s => s.Points.Count));
             // The meter's raw data reach the polar graph and the value panels.
-            Assert.True(RecordingHost.WaitFor(() => points() > 20 && RecordingHost.PanelValue(page, ID_PARAM_NAME.POWER) == "200"));
-            Assert.Equal("130", RecordingHost.PanelValue(page, ID_PARAM_NAME.HEART_RATE));
-            Assert.Equal("110", RecordingHost.PanelValue(page, ID_PARAM_NAME.OCA));
+            Phone.Wait(() => points() > 20 && Phone.Texts().Contains("200 W"), "the raw data");
+            Assert.Contains("130 bpm", Phone.Texts());
+            Assert.Contains("110 °", Phone.Texts());
 
-            RecordingHost.Tap(MsgLocale.btn_StartSaving);
+            Phone.Tap(MsgLocale.btn_StartSaving);
             Thread.Sleep(1500);
-            RecordingHost.Tap(MsgLocale.btn_Exit);
-            RecordingHost.WaitForPage<popup_user_message>();
-            RecordingHost.Tap(MsgLocale.btn_Yes);
-            RecordingHost.WaitForPage<frm_main_menu>();
+            Phone.Tap(MsgLocale.btn_Exit);
+            Phone.Tap(MsgLocale.btn_Yes);
+            Phone.WaitFor<frm_main_menu>();
 
             var entry = CfgDataMgr.Instance.CfgHistory.HistoryFiles.list_files.Single();
             Assert.Equal(RECORDING_MODE.TORQUE_360, entry.recording_mode);
@@ -259,7 +150,7 @@ namespace Mobile.Tests
         [Fact]
         public void History_lists_a_ride_shows_its_summary_and_deletes_it_with_its_file()
         {
-            RecordingHost.Start();
+            Phone.Start();
             string file_name = Path.Combine(CGlobal.AppBaseDir(), "20240501_100000_RIDE.fit");
             Directory.CreateDirectory(CGlobal.AppBaseDir());
             File.WriteAllBytes(file_name, new byte[16]);
@@ -276,28 +167,26 @@ namespace Mobile.Tests
                 CfgDataMgr.Instance.CfgHistory = history;
             });
 
-            RecordingHost.Tap(MsgLocale.TITLE_HISTORY);
-            var history_page = RecordingHost.WaitForPage<frm_history>();
+            Phone.Tap(MsgLocale.TITLE_HISTORY);
+            var history_page = Phone.WaitFor<frm_history>();
             var row = FormsHost.MainThread.Invoke(() => history_page.ListItems.Single());
             Assert.Equal(MsgLocale.recording_mode_ride, row.Name);
             Assert.EndsWith("(01:30:00)", row.Value);
 
-            RecordingHost.TapRow(history_page, row);
-            RecordingHost.Tap(MsgLocale.frm_history_OnListViewItemClicked_menu_view_training_summary);
-            var summary = RecordingHost.WaitForPage<frm_training_summary>();
+            Phone.Tap(row.Name);
+            Phone.Tap(MsgLocale.frm_history_OnListViewItemClicked_menu_view_training_summary);
+            var summary = Phone.WaitFor<frm_training_summary>();
             var values = FormsHost.MainThread.Invoke(() => summary.ListItems.ToDictionary(x => x.Name, x => x.Value));
             Assert.Equal("42.20", values[CParamNameMgr.Instance.GetParamName_short_Translated(ID_PARAM_NAME.DISTANCE) + " (km)"]);
             Assert.Equal("212", values[CParamNameMgr.Instance.GetParamName_short_Translated(ID_PARAM_NAME.POWER_AVG) + " (W)"]);
             Assert.Equal(4, values.Count);
 
-            FormsHost.MainThread.Invoke(() => Application.Current.MainPage.Navigation.PopAsync(false));
-            history_page = RecordingHost.WaitForPage<frm_history>();
-            RecordingHost.TapRow(history_page, row);
-            RecordingHost.Tap(MsgLocale.frm_history_OnListViewItemClicked_menu_delete);
-            RecordingHost.WaitForPage<popup_user_message>();
-            RecordingHost.Tap(MsgLocale.btn_Yes);
-            Assert.True(RecordingHost.WaitFor(() => !File.Exists(file_name)));
-            Assert.True(RecordingHost.WaitFor(() => CfgDataMgr.Instance.CfgHistory.HistoryFiles.list_files.Count == 0));
+            Phone.Back();
+            Phone.WaitFor<frm_history>();
+            Phone.Tap(row.Name);
+            Phone.Tap(MsgLocale.frm_history_OnListViewItemClicked_menu_delete);
+            Phone.Tap(MsgLocale.btn_Yes);
+            Phone.Wait(() => !File.Exists(file_name) && CfgDataMgr.Instance.CfgHistory.HistoryFiles.list_files.Count == 0, "the ride deleted");
             Assert.Empty(FormsHost.MainThread.Invoke(() => history_page.ListItems.ToList()));
         }
     }
