@@ -42,7 +42,7 @@ public class AdvancedTrainingTests : IDisposable
     [Fact]
     public void D9_RawDataFillsTheSlotsAndTheLinearGraph()
     {
-        DesktopApp.Until(() => Sim.PowerMeter.RawMode && Value(2) > 0 && Value(0) != 0);
+        DesktopApp.Until(() => Sim.PowerMeter.RawMode && Enumerable.Range(0, 6).All(slot => Value(slot) != 0));
         Assert.InRange(Value(1), 0, 360);
         Assert.InRange(Value(2), Sim.Ride.Samples.Min(s => s.Power.Value), Sim.Ride.Samples.Max(s => s.Power.Value));
         Assert.Equal("Mode: Advanced", app.Ui(() => DesktopApp.All<StatusStrip>(app.Main).Single().Items[1].Text));

@@ -43,6 +43,17 @@ public class ConnectTests
     }
 
     [Fact]
+    public void D17_DiagnosticLogHoldsTheDriversLines()
+    {
+        // cfg_data.xml turns the log on; it is named after the program's start.
+        string dir = Path.Combine(Ixrora.SupportLib.OS.GetMyDocumentsDirectory(), CGlobal.GetVersionInfo().ProductName);
+        string first = "Log_" + app.Started.ToString("yyyyMMdd_HHmmss");
+        app.Connect(false, "");
+        app.Disconnect();
+        DesktopApp.Until(() => Directory.GetFiles(dir, "Log_*.txt").Any(f => string.CompareOrdinal(Path.GetFileName(f), first) >= 0 && File.ReadAllText(f).Contains("Connect to 0")));
+    }
+
+    [Fact]
     public void D4_DisconnectLeavesTheMeter()
     {
         app.Connect(false, "");

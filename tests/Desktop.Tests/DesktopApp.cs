@@ -18,14 +18,16 @@ using Xunit;
 public sealed class DesktopApp : IDisposable
 {
     public const string Language = "de-DE";
+    public readonly DateTime Started = DateTime.Now;
     private readonly Thread m_ui;
 
     public DesktopApp()
     {
         // Started from its own folder (cfg_data.xml and the About box's components are looked up
-        // there), with no saved settings and a UI language chosen in the user settings.
+        // there), with settings that only turn the diagnostic log on, and a UI language chosen in
+        // the user settings.
         Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-        File.Delete(CGlobal.CFG_FILE);
+        File.WriteAllText(CGlobal.CFG_FILE, "<Cfg_Data><setup_data><is_log_enabled>true</is_log_enabled></setup_data></Cfg_Data>");
         Settings.Default.language = Language;
         Environment.SetEnvironmentVariable(SimDevices.SimRide.EnvironmentVariable, Path.GetFullPath("desktop_ride.csv"));
 

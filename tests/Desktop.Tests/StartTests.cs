@@ -75,17 +75,31 @@ public class StartTests
     [Fact]
     public void D16_AboutBoxListsTheComponentsAndShowsALicence()
     {
-        app.Post(() => app.Main.ShowAboutFrm());
-        Form about = app.Modal();
-        ListView components = app.Ui(() => DesktopApp.Named<ListView>(about, "listview_component"));
-        Assert.Equal(3, app.Ui(() => components.Items.Count));
-        app.Ui(() => components.Items[2].Selected = true);
-        app.Post(() => DesktopApp.Named<ButtonFlat>(about, "btn_see_license").PerformClick());
-        Form licence = app.Modal();
-        Assert.NotSame(about, licence);
-        Assert.Contains("FIT", app.Ui(() => DesktopApp.All<TextBox>(licence).Single().Text));
-        app.Answer(DialogResult.OK);
-        app.Answer(DialogResult.Cancel);
+        // Started where OxyPlot.dll is missing: the rows left keep their own licences.
+        string dir = Path.Combine(Path.GetTempPath(), "desktop-tests-about");
+        Directory.CreateDirectory(dir);
+        File.Copy("ANT_NET.dll", Path.Combine(dir, "ANT_NET.dll"), true);
+        File.Copy("Fit.dll", Path.Combine(dir, "Fit.dll"), true);
+        string cwd = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(dir);
+        try
+        {
+            app.Post(() => app.Main.ShowAboutFrm());
+            Form about = app.Modal();
+            ListView components = app.Ui(() => DesktopApp.Named<ListView>(about, "listview_component"));
+            Assert.Equal(2, app.Ui(() => components.Items.Count));
+            app.Ui(() => components.Items[1].Selected = true);
+            app.Post(() => DesktopApp.Named<ButtonFlat>(about, "btn_see_license").PerformClick());
+            Form licence = app.Modal();
+            Assert.NotSame(about, licence);
+            Assert.StartsWith("Fit (FIT SDK)", app.Ui(() => DesktopApp.All<TextBox>(licence).Single().Text));
+            app.Answer(DialogResult.OK);
+            app.Answer(DialogResult.Cancel);
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(cwd);
+        }
     }
 
     [Fact]

@@ -202,6 +202,8 @@ namespace UserSoftware
                         // serial reaches Connect.
                         UInt16 serial_number_16bits = Convert.ToUInt16(serial_number_32bits & 0x0000FFFF);
                         antd.Connect(serial_number_32bits, rate_hz);
+                        // Connect swallows a failed open and leaves the device disconnected.
+                        if (!antd.IsConnected()) throw new Exception(string.Format(MsgLocale.CConnectionStatusMgr_CONNECTION_STATUS_NOT_CONNECTED_TO, CGlobal.GetPwr_ModelName_ToString(power_model)));
                     }
                     else
                     {

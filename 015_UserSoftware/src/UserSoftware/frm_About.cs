@@ -54,10 +54,11 @@ namespace UserSoftware
                     }
                 } else {
                     AssemblyInfoFile aif = new AssemblyInfoFile(m_list_component[i]);
-                    // Files that are not valid assemblies get no row.
-                    if (aif.IsValidAssembly) {
-                        listview_component.Items.Add(aif.Description)
-                            .SubItems.Add(aif.ProductVersion);
+                    // Missing files get no row; each row carries its own license.
+                    if (System.IO.File.Exists(m_list_component[i]) && aif.IsValidAssembly) {
+                        ListViewItem item = listview_component.Items.Add(aif.Description);
+                        item.SubItems.Add(aif.ProductVersion);
+                        item.Tag = m_list_licenses[i];
                     }
                 }
         }
@@ -91,9 +92,7 @@ namespace UserSoftware
                     ListViewItem lvItem = listview_component.Items[i];
                     if (lvItem.Selected) {
                         string licensefor = lvItem.Text;
-                        // The selected row's index picks the license, so rows must be added in the
-                        // same order as m_list_component.
-                        string licensetext = m_list_licenses[i];
+                        string licensetext = (string)lvItem.Tag;
                         // Turns lone LF into CRLF so the text box breaks lines, while the
                         // lookbehind leaves existing CRLF alone. For example, "a\nb\r\nc" becomes
                         // "a\r\nb\r\nc".
