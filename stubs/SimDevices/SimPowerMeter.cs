@@ -38,6 +38,7 @@ namespace SimDevices
         readonly byte[] raw_ids = new byte[6];
         bool download_mode;
         int fw_state;
+        bool calibration_ready;
         int fw_blocks, fw_next_block, fw_size, fw_new_rev, fw_new_crc;
         readonly List<byte> fw_image = new List<byte>();
 
@@ -414,8 +415,12 @@ namespace SimDevices
                 {
                     int id = d[2] | (d[3] << 8);
                     int value;
-                    if (d[1] == 0xAA) // manual calibration
-                        link.replies.Enqueue(new byte[] { 0x01, 0xAC, 0xFF, 0xFF, 0xFF, 0xFF, (byte)ZeroOffset, (byte)(ZeroOffset >> 8) });
+                    if (d[1] == 0xAA) // manual calibration: the first request readies it (1000), the next one measures
+                    {
+                        int cal_data = calibration_ready ? ZeroOffset : 1000;
+                        calibration_ready = !calibration_ready;
+                        link.replies.Enqueue(new byte[] { 0x01, 0xAC, 0xFF, 0xFF, 0xFF, 0xFF, (byte)cal_data, (byte)(cal_data >> 8) });
+                    }
                     else if (d[1] == 0xBA) // read parameter
                         link.replies.Enqueue(ParameterPage(0xBB, id, parameters.TryGetValue(id, out value) ? value : 0));
                     else if (d[1] == 0xBC) // write parameter

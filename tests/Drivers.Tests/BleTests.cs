@@ -35,6 +35,8 @@ public class BleTests
             meter.Connect(TestRide.Scan(CYCLING_POWER, "_4321"));
             ANT_MSG_01_AC_AF reply;
             Assert.True(meter.SendManualCalibration(out reply));
+            Assert.Equal(1000, reply.msg01_ac_af_cal_data);
+            Assert.True(meter.SendManualCalibration(out reply));
             Assert.Equal(812, reply.msg01_ac_af_cal_data);
         }
     }

@@ -46,6 +46,13 @@ namespace Mobile.Tests
             Assert.Contains(MsgLocale.frm_sensors_setup_GetIdData_Field_serial_number + ": " + Sim.PowerMeter.Serial, Phone.Texts());
             Phone.Back();
 
+            // Calibration: the gauge offset before, then the meter readied and measured.
+            Phone.Tap(meter.user_device_name);
+            Phone.Tap(MsgLocale.frm_sensors_setup_OnListViewItemClicked_menu_calibrate);
+            Phone.Tap(MsgLocale.btn_OK);
+            Phone.Wait(() => Phone.Texts().Contains(string.Format(MsgLocale.frm_sensors_setup_Calibrate_final_result, Environment.NewLine, 812, 806)), "the calibration result");
+            Phone.Tap(MsgLocale.btn_OK);
+
             Phone.Tap(meter.user_device_name);
             Phone.Tap(MsgLocale.frm_sensors_setup_OnListViewItemClicked_menu_rename);
             Phone.Type("Race meter");
