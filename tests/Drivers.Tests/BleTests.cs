@@ -1,7 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ixrora.BikePowerMeter_Ant;
 using Ixrora.BikePowerMeter_Bth;
 using Ixrora.BikePowerMeter_Interfaces;
 using Ixrora.HeartRateMeter_Bth;
+using SimDevices;
 using Xunit;
 
 public class BleTests
@@ -38,6 +43,24 @@ public class BleTests
             Assert.Equal(1000, reply.msg01_ac_af_cal_data);
             Assert.True(meter.SendManualCalibration(out reply));
             Assert.Equal(812, reply.msg01_ac_af_cal_data);
+        }
+    }
+
+    [Fact]
+    public void PowerMeter_LoadsAFirmwareFile()
+    {
+        string image = Path.GetTempFileName();
+        File.WriteAllBytes(image, Enumerable.Range(0, 600).Select(i => (byte)i).ToArray());
+        int new_rev = Sim.PowerMeter.SwRevision + 10;
+        IxroraBikePowerMeter_AntDev.FwCreateFile(new List<string> { image }, image + ".fw", 1, 110, 60, 117, 1, 9, new_rev, 0, 256);
+        byte[] bytes;
+        IxroraBikePowerMeter_AntDev.ReadFile(image + ".fw", out bytes);
+        using (var meter = new IxroraBikePowerMeter_BthDev())
+        {
+            meter.Connect(TestRide.Scan(CYCLING_POWER, "_4321"));
+            Assert.True(TestRide.WaitFor(() => meter.LastMsg50 != null && meter.LastMsg51 != null));
+            Assert.True(meter.FwLoadFile(bytes, null, false, ""));
+            Assert.Equal(new_rev, Sim.PowerMeter.SwRevision);
         }
     }
 
