@@ -418,6 +418,8 @@ namespace SimDevices
                     if (d[1] == 0xAA) // manual calibration: the first request readies it (1000), the next one measures
                     {
                         int cal_data = calibration_ready ? ZeroOffset : 1000;
+                        if (calibration_ready) // a meter keeps what it measured as its GaugeOffset (parameter 1)
+                            parameters[1] = ZeroOffset;
                         calibration_ready = !calibration_ready;
                         link.replies.Enqueue(new byte[] { 0x01, 0xAC, 0xFF, 0xFF, 0xFF, 0xFF, (byte)cal_data, (byte)(cal_data >> 8) });
                     }

@@ -87,7 +87,8 @@ public class ServiceTests : IDisposable
         DesktopApp.Until(() => Text("txt_calibration_value") == "812");
         app.Post(() => DesktopApp.Named<ButtonFlat>(service, "btn_calibration_calibrate").PerformClick());
         app.Answer(DialogResult.OK);
-        DesktopApp.Until(() => Text("txt_last_calibration_value") == "812");
+        // The offset read before calibrating, and the one the meter measured and stored
+        DesktopApp.Until(() => Text("txt_last_calibration_value") == "806");
         Assert.Equal("812", Text("txt_calibration_value"));
     }
 

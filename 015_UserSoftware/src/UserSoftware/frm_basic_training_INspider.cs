@@ -1841,8 +1841,8 @@ namespace UserSoftware
 
                     try
                     {
-                        // Convert.ToUInt16 and ToByte reject decimal text, so a power or cadence
-                        // written with decimals is dropped for that row rather than rounded.
+                        // A power or cadence written with decimals is read as a number and rounded
+                        // (Convert.ToUInt16 and ToByte alone would reject the decimal text).
                         instant_power_w = Convert.ToUInt16(Convert.ToDouble(row[1]));
                     }
                     catch
