@@ -120,12 +120,18 @@ namespace Mobile.Tests
             });
         }
 
-        /// <summary> The phone's back button: leaves the current page </summary>
+        /// <summary> The phone's back button: goes to the top popup, which the popup package closes unless it says it handled it; else leaves the current page </summary>
         public static void Back()
         {
             FormsHost.MainThread.Invoke(() =>
             {
-                if (!Application.Current.MainPage.SendBackButtonPressed())
+                var popup = PopupNavigation.PopupStack.LastOrDefault();
+                if (popup != null)
+                {
+                    if (!popup.SendBackButtonPressed())
+                        PopupNavigation.RemovePageAsync(popup);
+                }
+                else if (!Application.Current.MainPage.SendBackButtonPressed())
                     ((NavigationPage)Application.Current.MainPage).PopAsync();
             });
         }
@@ -152,7 +158,8 @@ namespace Mobile.Tests
                 if (view is Button button && button.IsVisible && Is(button.Text, text))
                     return () => ((IButtonController)button).SendClicked();
                 var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
-                if (tap != null && view is Label label && Is(label.Text, text))
+                // A tapped label, or a tapped row (a menu option with its image) that shows the text
+                if (tap != null && !(view is Button) && new[] { view }.Concat(Views(view)).OfType<Label>().Any(x => Is(x.Text, text)))
                     return () => tap.SendTapped(view);
                 if (view is ListView list_view)
                 {

@@ -115,6 +115,23 @@ namespace Mobile.Tests
         }
 
         [Fact]
+        public void A_ride_stopped_before_its_first_record_closes_its_fit_file_without_a_lap()
+        {
+            Phone.Start();
+            string file_name = Path.Combine(Path.GetTempPath(), "RecordingTests-" + Guid.NewGuid().ToString("N") + ".fit");
+            IRecordingFile_SaveEvents fit = new RecordingFile_SaveEvents_fit(file_name);
+            var meas_si = new Meas_Buffer(new List<CParamValue> { new CParamValueDateTime(ID_PARAM_NAME.TIME_START, ID_PARAM_UNIT.NONE) { Value1 = DateTime.Now },
+                new CParamValueDouble(ID_PARAM_NAME.TIME, ID_PARAM_UNIT.NONE) { Value1 = 0 }, new CParamValueDouble(ID_PARAM_NAME.TIME_ELAPSED, ID_PARAM_UNIT.NONE) { Value1 = 3 } });
+            fit.SaveMeasurements(RECORDING_FILE_EVENT.HEADER, meas_si, new Meas_Buffer());
+            fit.SaveMeasurements(RECORDING_FILE_EVENT.FOOTER, meas_si, new Meas_Buffer());
+            fit.CloseFile();
+
+            var messages = FitReader.Read(file_name);
+            Assert.Single(messages, m => m.Key == FIT_SESSION);
+            Assert.DoesNotContain(messages, m => m.Key == FIT_LAP || m.Key == FIT_RECORD);
+        }
+
+        [Fact]
         public void Torque_360_draws_the_meters_raw_data_and_saves_it_as_csv()
         {
             StartWithSensors();

@@ -33,6 +33,12 @@ namespace Mobile.Tests
             Phone.Tap(MsgLocale.frm_sensors_setup_FieldGroup_heart_rate);
             Phone.Tap(Sim.HeartRateStrap.Name);
             Phone.Wait(() => CfgDataMgr.Instance.CfgSensors.Sensors.Count == 2, "both sensors stored");
+            // A meter already set up is not found again; the back key answers the info, and the app closes it.
+            Phone.Tap(MsgLocale.btn_Add);
+            Phone.Tap(MsgLocale.frm_sensors_setup_FieldGroup_rotor_power_sensor);
+            Phone.Wait(() => Phone.Texts().Contains(MsgLocale.frm_sensors_setup_btn_add_Clicked_error_not_new_sensor), "no new sensor");
+            Phone.Back();
+            Phone.WaitFor<frm_sensors_setup>();
 
             var meter = CfgDataMgr.Instance.CfgSensors.GetCfgPowerRateSensors().Single();
             Assert.Equal(new[] { Sim.PowerMeter.Name, Sim.PowerMeter.Peripheral.Address.Replace(":", ""), Sim.PowerMeter.Serial.ToString() }, new[] { meter.bluetooth_name, meter.bluetooth_address, meter.serial_number });

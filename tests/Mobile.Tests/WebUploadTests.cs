@@ -50,17 +50,34 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task Signed_in_upload_reaches_the_server_with_the_fit_file_and_sign_out_forgets_the_token()
+        public async Task A_ride_shared_from_the_history_signs_in_uploads_its_fit_file_and_is_marked_uploaded()
         {
+            Phone.Start();
+            string file_name = Path.Combine(CGlobal.AppBaseDir(), "20240501_100000_RIDE.fit");
+            Directory.CreateDirectory(CGlobal.AppBaseDir());
+            File.WriteAllBytes(file_name, FitFile);
+            FormsHost.MainThread.Invoke(() =>
+            {
+                var history = CfgDataMgr.Instance.CfgHistory;
+                var entry = new CfgDataMgr.Cfg_History_File_Item() { recording_mode = RECORDING_MODE.RIDE };
+                entry.files.Add(new CfgDataMgr.Cfg_History_File_Item.Cfg_History_File_Data() { file_name = file_name, file_type = RECORDING_FILE_TYPE.FIT });
+                entry.param_values_si.Add(new CParamValueDateTime(ID_PARAM_NAME.TIME_START, ID_PARAM_UNIT.NONE) { Value1 = new DateTime(2024, 5, 1, 10, 0, 0) });
+                history.HistoryFiles.list_files.Add(entry);
+                CfgDataMgr.Instance.CfgHistory = history;
+            });
             IWebUpload strava = WebUpload(WEB_NAME.STRAVA);
-            Assert.True(await strava.IsWebAvailable());
-            Assert.False(await strava.IsUserLoginValid());
-            Assert.True(await strava.CfgUserLogin(null));
-            Assert.True(await strava.IsUserLoginValid());
 
-            Assert.True(await strava.UploadFile(Path.Combine(Path.GetTempPath(), "ride.fit"), FitFile));
+            // History -> the ride -> Sharing data -> Strava: not signed in yet, so the app signs in first.
+            Phone.Tap(MsgLocale.TITLE_HISTORY);
+            Phone.WaitFor<frm_history>();
+            Phone.Tap(MsgLocale.recording_mode_ride);
+            Phone.Tap(MsgLocale.TITLE_SHARING_DATA);
+            Phone.Tap(strava.WebNameString);
+            Phone.Wait(() => Phone.Texts().Contains(string.Format(MsgLocale.frm_history_WebUpload_datafile_uploaded, strava.WebNameString)), "the upload");
+            Phone.Tap(MsgLocale.btn_OK);
+
             Assert.Equal(FitFile, StoredFiles().Single());
-
+            Phone.Wait(() => CfgDataMgr.Instance.CfgHistory.HistoryFiles.list_files.Single().files_uploaded_to.SequenceEqual(new[] { WEB_NAME.STRAVA }), "the ride marked uploaded");
             Assert.True(await strava.Deauthorization());
             Assert.False(await strava.IsUserLoginValid());
         }

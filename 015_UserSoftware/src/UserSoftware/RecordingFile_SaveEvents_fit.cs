@@ -258,13 +258,13 @@ namespace UserSoftware
 
             //--------------------
             // LAP or FOOTER
-            if ((file_event == RECORDING_FILE_EVENT.LAP) ||
-                (file_event == RECORDING_FILE_EVENT.FOOTER))
+            if (((file_event == RECORDING_FILE_EVENT.LAP) ||
+                (file_event == RECORDING_FILE_EVENT.FOOTER)) && m_lap_time_end.HasValue)
             {
                 // LAP
                 LapMesg tmp_LapMesg = new LapMesg();
-                // A lap needs at least one RECORD since the previous LAP. Otherwise m_lap_time_end
-                // is null and .Value throws.
+                // A lap is written only when at least one RECORD came since the previous LAP, so
+                // that it has an end time.
                 tmp_LapMesg.SetTimestamp(new Dynastream.Fit.DateTime(m_lap_time_end.Value));
                 tmp_LapMesg.SetStartTime(new Dynastream.Fit.DateTime(m_lap_time_start.Value));
                 tmp_LapMesg.SetEvent(Event.Lap);

@@ -129,7 +129,7 @@ namespace UserSoftware
             {
                 m_btn_pressed = m_btn_def;
                 m_close_event.Set();
-                return false;
+                return true;//the app closes the popup itself
             }
             // Without a default, back is swallowed and only a button can close the popup.
             return true;

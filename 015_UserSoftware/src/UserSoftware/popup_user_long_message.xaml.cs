@@ -126,13 +126,13 @@ namespace UserSoftware
         }
         protected override bool OnBackButtonPressed()
         {
-            // With a default, back acts as that button and returns false; with none it returns
-            // true and the press is swallowed, so the dialog can only end through a button.
+            // With a default, back acts as that button and the app closes the popup; with none
+            // the press is swallowed, so the dialog can only end through a button.
             if (m_btn_def != "")
             {
                 m_btn_pressed = m_btn_def;
                 m_close_event.Set();
-                return false;//no close popup
+                return true;//the app closes the popup itself
             }
             return true;
         }

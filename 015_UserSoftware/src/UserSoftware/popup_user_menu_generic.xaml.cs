@@ -143,8 +143,8 @@ namespace UserSoftware
         }
 
         /// <summary>
-        /// Returning true swallows the back key, so without a default the popup cannot be left this
-        /// way.
+        /// Back acts as the default button and the app closes the popup; without a default the
+        /// back key is swallowed, so the popup cannot be left this way.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
@@ -152,7 +152,7 @@ namespace UserSoftware
             {
                 m_btn_pressed = m_btn_def;
                 m_close_event.Set();
-                return false;
+                return true;//the app closes the popup itself
             }
             return true;
         }

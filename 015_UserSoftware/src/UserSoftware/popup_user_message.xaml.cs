@@ -102,7 +102,7 @@ namespace UserSoftware
             {
                 m_btn_pressed = m_btn_def;
                 m_close_event.Set();
-                return false;//no close popup
+                return true;//the app closes the popup itself
             }
             return true;
         }
