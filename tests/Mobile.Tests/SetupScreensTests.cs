@@ -189,6 +189,7 @@ namespace Mobile.Tests
 
             Version version = typeof(Program).Assembly.GetName().Version;
             Assert.Contains(MsgLocale.frm_software_info_Field_product_version + ": " + version.Major + "." + version.Minor, Phone.Texts());
+            Assert.Contains(MsgLocale.frm_software_info_Field_product_copyright + ": Copyright (c) the UserSoftware authors", Phone.Texts());
             string status = string.Format(MsgLocale.frm_software_info_is_available, MsgLocale.value_bool_yes) + " / " + string.Format(MsgLocale.frm_software_info_is_enabled, MsgLocale.value_bool_yes);
             foreach (string device in new[] { MsgLocale.frm_software_info_Field_bluetooth, MsgLocale.frm_software_info_Field_gps, MsgLocale.frm_software_info_Field_barometer })
                 Assert.Contains(device + ": " + status, Phone.Texts());
