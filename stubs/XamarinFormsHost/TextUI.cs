@@ -274,11 +274,17 @@ namespace XamarinFormsHost
                 View tapped = (View)element;
                 string number = Item(tapped, "");
                 List<string> inner = ViewLines(tapped);
-                string image = (tapped as Image)?.Source is FileImageSource file ? "(" + file.File + ")" : "(" + tapped.GetType().Name + ")";
+                // An item without text shows its picture (a menu of logos), else its kind.
+                string image = (tapped as Image ?? Images(tapped).FirstOrDefault(i => i.IsVisible))?.Source is FileImageSource file ? "(" + file.File + ")" : "(" + tapped.GetType().Name + ")";
                 lines.Add(number + (inner.Count > 0 ? string.Join("  ", inner.Select(l => l.Trim())) : image));
                 return lines;
             }
             return ViewLines(element);
+        }
+
+        static IEnumerable<Image> Images(Element element)
+        {
+            return ((IElementController)element).LogicalChildren.SelectMany(child => child is Image image ? new[] { image } : Images(child));
         }
 
         static List<string> ViewLines(Element element)

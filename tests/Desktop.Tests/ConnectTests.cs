@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using Ixrora.BikePowerMeter_Interfaces;
@@ -40,6 +41,18 @@ public class ConnectTests
         Assert.IsType<Ixrora.BikePowerMeter_Bth.IxroraBikePowerMeter_BthDev>(CConnectionStatusMgr.Instance.Ant_GetPwr());
         Assert.Equal(CConnectionStatusMgr.CONNECTION_CommType.COMMTYPE_BLUETOOTH, CfgDataMgr.Instance.CfgPwrData.comm_type);
         app.Disconnect();
+    }
+
+    /// <summary>On Windows BthMgr loads one of these from the program's folder, in a BthMgr of its own here.</summary>
+    [Theory]
+    [InlineData("Ixrora.BthDrv_Windows_win10.exe")]
+    [InlineData("Ixrora.BthDrv_Windows_win10.1703.exe")]
+    public void D3_TheWindowsBluetoothDriversLoadBesideTheProgram(string bth_drv_file)
+    {
+        object bth_mgr = System.Activator.CreateInstance(typeof(BthMgr), true);
+        typeof(BthMgr).GetMethod("_LoadBthDrv", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bth_mgr, new object[] { bth_drv_file });
+        object bth_drv = typeof(BthMgr).GetField("m_bth_drv", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bth_mgr);
+        Assert.Equal(Path.GetFileNameWithoutExtension(bth_drv_file), bth_drv.GetType().Assembly.GetName().Name);
     }
 
     [Fact]

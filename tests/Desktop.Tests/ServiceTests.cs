@@ -77,7 +77,8 @@ public class ServiceTests : IDisposable
         app.Post(() => DesktopApp.Named<ButtonFlat>(service, "btn_select_file").PerformClick());
         app.AnswerFile(fw);
         app.Post(() => DesktopApp.Named<ButtonFlat>(service, "btn_load_file").PerformClick());
-        DesktopApp.Until(() => File.Exists(log), 60000);
+        // The load ends (its status shown) after the log is written and closed.
+        DesktopApp.Until(() => Text("txt_upgrade_status") == MsgLocale.frm_service_mode_btn_load_file_Click_msg_firmware_not_loaded, 60000);
         Assert.Contains("INpower Serial Number : 12345", File.ReadAllText(log));
     }
 
