@@ -159,7 +159,7 @@ namespace Mobile.Tests
                     return () => ((IButtonController)button).SendClicked();
                 var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                 // A tapped label, or a tapped row (a menu option with its image) that shows the text
-                if (tap != null && !(view is Button) && new[] { view }.Concat(Views(view)).OfType<Label>().Any(x => Is(x.Text, text)))
+                if (tap != null && new[] { view }.Concat(Views(view)).OfType<Label>().Any(x => Is(x.Text, text)))
                     return () => tap.SendTapped(view);
                 if (view is ListView list_view)
                 {
