@@ -51,6 +51,16 @@ namespace Ixrora.BaroMeterDrv_Droid
 
 	protected virtual void Dispose(bool disposing)
 	{
+	    if (m_disposed)
+	    {
+		return;
+	    } // if
+	    m_disposed = true;
+	    if (disposing)
+	    {
+		m_manager.UnregisterListener(this);
+		base.Dispose();
+	    } // if
 	} // Dispose
 
 	bool IBaroMeterDrv.IsBaroMeterAvailable
