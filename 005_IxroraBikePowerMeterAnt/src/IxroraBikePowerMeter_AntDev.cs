@@ -1567,6 +1567,11 @@ namespace Ixrora.BikePowerMeter_Ant
             catch (IxroraBikePowerMeterException ex)
             {
                 Log(fn + " failed " + ex.ToString());
+                if (m_ant_device != null)
+                {
+                    ANT_Managed_Library.ANT_Device.shutdownDeviceInstance(ref m_ant_device);
+                    m_ant_device = null;
+                }
                 throw;
             }
         }
@@ -2056,7 +2061,7 @@ namespace Ixrora.BikePowerMeter_Ant
 
         public static void WriteFile(string file_name, byte[] file_bytes)
         {
-            using (System.IO.FileStream fs = System.IO.File.OpenWrite(file_name))
+            using (System.IO.FileStream fs = System.IO.File.Create(file_name))
             {
                 fs.Write(file_bytes, 0, file_bytes.Length);
                 fs.Close();
