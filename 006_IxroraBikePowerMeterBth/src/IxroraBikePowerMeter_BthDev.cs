@@ -1676,7 +1676,14 @@ public int WorkingFrequency
                 // END: hook up events
 
                 // STATUS UPDATE START
-                m_bth_device.Connect();
+                try {
+                    m_bth_device.Connect();
+                } catch {
+                    m_bth_device.BthCharacteristicNotified -= Bth_device_BthCharacteristicNotified;
+                    m_bth_device.BthDeviceConnected -= Bth_device_BthDeviceConnected;
+                    m_bth_device.BthDeviceDisconnected -= Bth_device_BthDeviceDisconnected;
+                    throw;
+                }
 
                 // The flag is set and the counters reset only after Connect returns without
                 // throwing; Connect catches only the library exception, so other exceptions reach
