@@ -192,8 +192,8 @@ namespace Ixrora.BthDrv_Droid
         }
 
         /// <summary>
-        /// Called with lock(this) held. It registers local delivery and then writes only the first
-        /// descriptor. If notify and indicate are both enabled and allowed, the indication value is
+        /// Called with lock(this) held. It registers local delivery and then writes only the client
+        /// configuration descriptor. If notify and indicate are both enabled and allowed, the indication value is
         /// set second and is the one written.
         /// </summary>
         private void SendNotifyIndicate()
@@ -207,7 +207,7 @@ namespace Ixrora.BthDrv_Droid
 
                 if (this.droid_characteristic.Descriptors.Count > 0)
                 {
-                    var descriptor = this.droid_characteristic.Descriptors[0];
+                    var descriptor = this.droid_characteristic.GetDescriptor(UUID.FromString("00002902-0000-1000-8000-00805f9b34fb")) ?? this.droid_characteristic.Descriptors[0];
                     if (m_notify_enabled && ((IBthCharacteristic)this).AllowedBthCharacteristic(CHARACTERISTIC_PROPERTY_TYTPE.NOTIFY))
                     {
                         descriptor.SetValue(BluetoothGattDescriptor.EnableNotificationValue.ToArray());

@@ -458,6 +458,12 @@ namespace Android.Bluetooth
         public GattWriteType WriteType { get; set; }
         public IList<BluetoothGattDescriptor> Descriptors { get; private set; }
 
+        /// <summary>The descriptor with this UUID, or null; the one descriptor here is the client configuration (0x2902).</summary>
+        public BluetoothGattDescriptor GetDescriptor(UUID uuid)
+        {
+            return uuid.Guid == new Guid("00002902-0000-1000-8000-00805f9b34fb") && Descriptors.Count > 0 ? Descriptors[0] : null;
+        }
+
         /// <summary>The last value read, notified or set.</summary>
         public byte[] GetValue()
         {
