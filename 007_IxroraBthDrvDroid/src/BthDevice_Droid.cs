@@ -218,6 +218,7 @@ namespace Ixrora.BthDrv_Droid
                                 try
                                 {
                                     System.Threading.Tasks.Task.Delay(500).Wait();
+                                    if (!this.m_is_connected) return;
 
                                     this.droid_gatt = this.droid_bluetooth_device.ConnectGatt(Application.Context, true, this);
                                 }
