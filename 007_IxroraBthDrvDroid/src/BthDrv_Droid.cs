@@ -62,7 +62,10 @@ namespace Ixrora.BthDrv_Droid
         {
             this.m_scanning_uuid_service = uuid_service;
             this.m_is_scanning = true;
-            this.m_bth_devices_discovered.Clear();
+            lock (this.m_bth_devices_discovered)
+            {
+                this.m_bth_devices_discovered.Clear();
+            }
             this.m_adapter.StopLeScan(this);
             
 			// Guid.ToString gives the hyphenated form that UUID.FromString parses.
@@ -162,16 +165,20 @@ namespace Ixrora.BthDrv_Droid
             string device_name = ble_device.Name;
             string device_address = ble_device.Address.Replace(":", "");
             int device_rssi_dbm = rssi;
-            BthDevice_Droid bth_device = this.m_bth_devices_discovered
-                .Find(x => x.device_name == device_name && x.device_address == device_address);
-
-            if (bth_device == null)
+            BthDevice_Droid bth_device;
+            lock (this.m_bth_devices_discovered)
             {
-                bth_device = new BthDevice_Droid(this, ble_device);
-				bth_device.device_name = device_name;
-				bth_device.device_address = device_address;
-				bth_device.device_rssi_dbm = device_rssi_dbm;
-				this.m_bth_devices_discovered.Add(bth_device);
+                bth_device = this.m_bth_devices_discovered
+                    .Find(x => x.device_name == device_name && x.device_address == device_address);
+
+                if (bth_device == null)
+                {
+                    bth_device = new BthDevice_Droid(this, ble_device);
+                    bth_device.device_name = device_name;
+                    bth_device.device_address = device_address;
+                    bth_device.device_rssi_dbm = device_rssi_dbm;
+                    this.m_bth_devices_discovered.Add(bth_device);
+                }
             }
 
             bth_device.device_rssi_dbm = device_rssi_dbm;
