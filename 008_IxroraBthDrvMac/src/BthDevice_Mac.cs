@@ -268,6 +268,11 @@ namespace Ixrora.BthDrv_Mac
                 return;
             }
 
+            if (e.Error != null)
+            {
+                return;
+            }
+
             CoreBluetooth.CBPeripheral mac_peripheral = sender as CoreBluetooth.CBPeripheral;
 
             // wrappers are matched by UUID and kept, and only the native object is replaced.
@@ -297,13 +302,18 @@ namespace Ixrora.BthDrv_Mac
 
 
         /// <summary>
-        /// this runs once per discovered service, and each run raises BthDeviceConnected. A device
+        /// this runs once per discovered service, and each successful run raises BthDeviceConnected. A device
         /// with three services raises it three times, the first time before the other services have
         /// their characteristics.
         /// </summary>
         private void OnDiscoveredCharacteristic(object sender, CBServiceEventArgs e)
         {
             if (m_disposed)
+            {
+                return;
+            }
+
+            if (e.Error != null)
             {
                 return;
             }
