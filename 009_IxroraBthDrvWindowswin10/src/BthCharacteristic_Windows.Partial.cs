@@ -21,7 +21,7 @@ namespace Ixrora.BthDrv_Windows_win10
 
         /// <summary>
         /// Writes the client characteristic configuration descriptor from both flags, and hooks
-        /// ValueChanged on first use. Like the writes, the returned status is not checked.
+        /// ValueChanged on first use. The returned status is not checked.
         /// </summary>
         void SendNotifyIndicate()
         {

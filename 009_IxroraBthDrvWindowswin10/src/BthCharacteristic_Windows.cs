@@ -137,11 +137,13 @@ namespace Ixrora.BthDrv_Windows_win10
         void IBthCharacteristic.WriteBthCharacteristic(byte[] data)
         {
             GattWriteOption option = GattWriteOption.WriteWithResponse;
-            // The returned status is not checked, so a rejected write raises nothing here; only an
-            // exception from the task reaches the caller.
+            // A status other than Success raises an exception here, as does an exception from the
+            // task.
             var task = windows_characteristic.WriteValueAsync(data.AsBuffer(), option).AsTask();
             task.Wait();
             GattCommunicationStatus status = task.Result;
+            if (status != GattCommunicationStatus.Success)
+                throw new InvalidOperationException("Characteristic write failed: " + status);
         }
 
 
@@ -151,6 +153,8 @@ namespace Ixrora.BthDrv_Windows_win10
             var task = windows_characteristic.WriteValueAsync(data.AsBuffer(), option).AsTask();
             task.Wait();
             GattCommunicationStatus status = task.Result;
+            if (status != GattCommunicationStatus.Success)
+                throw new InvalidOperationException("Characteristic write failed: " + status);
         }
 
 
