@@ -140,14 +140,21 @@ namespace Ixrora.BthDrv_Windows_win10
                 var task = BluetoothLEDevice.FromBluetoothAddressAsync(device_address.Value).AsTask();
                 task.Wait();
                 var ret = task.Result;
+                if (ret == null)
+                {
+                    throw new Exception($"Error connecting to '{device_name}' device. The device was not found; ensure it is switched on and in range, and try again.");
+                }
                 // The handler is attached before the services are listed, so a status change
                 // during listing is still reported.
                 ret.ConnectionStatusChanged += Windows_device_ConnectionStatusChanged;
 
                 windows_device = ret;
 
-                // Every connect appends to device_services without clearing it, so a second
-                // connect on the same object repeats the services.
+                // Services listed by an earlier connect are cleared before the current ones are added.
+                lock (device_services)
+                {
+                    device_services.Clear();
+                }
                 foreach (GattDeviceService service in ret.GattServices)
                 {
                     BthService_Windows BthDeviceService = new BthService_Windows(this);
