@@ -95,20 +95,25 @@ namespace Ixrora.BthDrv_Windows_win10
 
                     // A device is identified by name and address; the same address under a
                     // different LocalName becomes a second entry.
-                    BthDevice_Windows BthDeviceWindows = m_bth_devices_discovered.Find(
-                        x => (x.device_name == device_name) && (x.device_address == device_address));
+                    BthDevice_Windows BthDeviceWindows;
 
-                    if (BthDeviceWindows == null)
+                    lock (m_bth_devices_discovered)
                     {
-                        BthDeviceWindows = new BthDevice_Windows(this);
-                        BthDeviceWindows.device_name = device_name;
-                        BthDeviceWindows.device_address = device_address;
-                        BthDeviceWindows.device_rssi_dbm = device_rssi_dbm;
-                        BthDeviceWindows.windows_device = null;
+                        BthDeviceWindows = m_bth_devices_discovered.Find(
+                            x => (x.device_name == device_name) && (x.device_address == device_address));
+
+                        if (BthDeviceWindows == null)
+                        {
+                            BthDeviceWindows = new BthDevice_Windows(this);
+                            BthDeviceWindows.device_name = device_name;
+                            BthDeviceWindows.device_address = device_address;
+                            BthDeviceWindows.device_rssi_dbm = device_rssi_dbm;
+                            BthDeviceWindows.windows_device = null;
                         
-                        // The list is changed here without the lock that GetDiscoveredBthDevices
-                        // takes while copying it.
-                        m_bth_devices_discovered.Add(BthDeviceWindows);
+                            // The list is changed here under the same lock that GetDiscoveredBthDevices
+                            // takes while copying it.
+                            m_bth_devices_discovered.Add(BthDeviceWindows);
+                        }
                     }
 
                     // these fields change?
@@ -129,7 +134,10 @@ namespace Ixrora.BthDrv_Windows_win10
             m_scanning_uuid_service = uuid_service;
             m_is_scanning = true;
             // Each scan starts with an empty list, so devices found in earlier scans are dropped.
-            m_bth_devices_discovered.Clear();
+            lock (m_bth_devices_discovered)
+            {
+                m_bth_devices_discovered.Clear();
+            }
 
             m_watcher.Start();
         }
