@@ -119,6 +119,10 @@ namespace Ixrora.BthDrv_Windows_win10
             IAsyncOperation<GattCommunicationStatus> taskWrite = windows_characteristic.WriteValueAsync(data.AsBuffer(), gattWriteOption);
             taskWrite.AsTask().Wait();
             GattCommunicationStatus gattCommunicationStatus = taskWrite.GetResults();
+            if (gattCommunicationStatus != GattCommunicationStatus.Success)
+            {
+                throw new InvalidOperationException("Characteristic write failed: " + gattCommunicationStatus);
+            }
         }
 
         void IBthCharacteristic.WriteWithoutReponseBthCharacteristic(byte[] data)
