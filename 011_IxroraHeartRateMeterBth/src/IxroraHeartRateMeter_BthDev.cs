@@ -183,9 +183,15 @@ namespace Ixrora.HeartRateMeter_Bth
 
                 Log(SOURCE_METHOD_NAME + " ok");
                 }
-            catch (IxroraHeartRateMeterException ex)
+            catch (Exception ex)
                 {
                 Log(SOURCE_METHOD_NAME + " failed " + ex.ToString());
+                if (m_bth_device != null)
+                    {
+                    m_bth_device.BthCharacteristicNotified      -= Bth_device_BthCharacteristicNotified;
+                    m_bth_device.BthDeviceConnected             -= Bth_device_BthDeviceConnected;
+                    m_bth_device.BthDeviceDisconnected          -= Bth_device_BthDeviceDisconnected;
+                    }
                 throw;
                 }
             }
