@@ -27,12 +27,12 @@ namespace Ixrora.SupportLib
         public string ProductVersion_Major   { get { return GetFileVersionInfo().ProductMajorPart.ToString();  } }
         public string ProductVersion_Minor   { get { return GetFileVersionInfo().ProductMinorPart.ToString();  } }
 
-        public bool IsValidAssembly      { get { if(GetAssembly()!=null) { return true; } return false; } }
+        public bool IsValidAssembly      { get { try { if(GetAssembly()!=null) { return true; } } catch(Exception) { } return false; } }
 
         private Assembly GetAssembly()
         {
             // Assembly.LoadFrom throws on a missing or invalid file rather than returning null, so
-            // IsValidAssembly throws instead of returning false in those cases.
+            // IsValidAssembly catches those cases and returns false.
             return Assembly.LoadFrom( m_file_name );
         }
 
