@@ -113,7 +113,7 @@ namespace Support
                     if( (angle_step_signed >= 0 && ((angle_curr - angle_step_signed) <= a3) &&  angle_curr >= a3) ||
                         (angle_step_signed < 0 && (angle_curr <= a3) && ((angle_curr - angle_step_signed) >= a3)) )
                     {
-                        module_curr = Interpolate(m_curr_pos_angle.Value, m_curr_pos_module.Value, angle, module, a3);
+                        module_curr = Interpolate(m_curr_pos_angle.Value, m_curr_pos_module.Value, a2, module, a3);
 
                         m_last_circle_list_modules.Clear();
                         m_last_circle_list_modules.AddRange(m_curr_circle_list_modules.ToArray());
