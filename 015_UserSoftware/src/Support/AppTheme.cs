@@ -216,7 +216,7 @@ namespace Support
 
                             if (itm is ToolStripDropDownButton)
                             {
-                                foreach (ToolStripDropDownItem itm1 in ((ToolStripDropDownButton)itm).DropDownItems)
+                                foreach (ToolStripItem itm1 in ((ToolStripDropDownButton)itm).DropDownItems)
                                 {
                                     itm1.ForeColor = TitleForeColor;
                                     itm1.BackColor = GroundColor;
