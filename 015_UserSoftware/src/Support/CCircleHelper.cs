@@ -128,7 +128,7 @@ namespace Support
                     {
                         //   guarda la lista actual como la última vuelta, empieza una nueva lista con el valor interpolado en el primer ángulo y el último punto,
                         // y termina
-                        module_value = Interpolate(m_curr_pos_angle.Value, m_curr_pos_module.Value, angle, module, first_angle);
+                        module_value = Interpolate(angle_1, m_curr_pos_module.Value, angle_2, module, first_angle);
                         m_last_circle_list_modules.Clear();
                         // The finished turn is copied, because the current list is cleared and
                         // reused next.
