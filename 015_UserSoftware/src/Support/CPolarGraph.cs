@@ -588,7 +588,7 @@ namespace Support
                 }
 
                 //--
-                for (int i = 0; i < pm.Model.Annotations.Count; i++)
+                for (int i = 0; i < m_maximum_line_arrows; i++)
                 {
                     ArrowAnnotation a = pm.Model.Annotations[i] as ArrowAnnotation;
                     a.EndPoint = new DataPoint(0, 0);
