@@ -489,7 +489,10 @@ namespace UserSoftware
             // timestamp.
             string str = DateTime.Now.ToString("HH:mm:ss.fff") + " Con:" + e.BthDevice.BthDeviceName + " ";
             str += Environment.NewLine;
-            m_list_device_log.Add(str);
+            lock (m_list_device_log)
+            {
+                m_list_device_log.Add(str);
+            }
             refresh_timer_Tick(null, null);
         }
 
@@ -499,7 +502,10 @@ namespace UserSoftware
 
             string str = date + " Dis:" + e.BthDevice.BthDeviceName + " signal_lost=" + e.SignalLost;
             str += Environment.NewLine;
-            m_list_device_log.Add(str);
+            lock (m_list_device_log)
+            {
+                m_list_device_log.Add(str);
+            }
             refresh_timer_Tick(null, null);
         }
 
@@ -519,7 +525,10 @@ namespace UserSoftware
                 str += x.ToString("X2") + " ";
             }
             str += Environment.NewLine;
-            m_list_characteristic_log.Add(str);
+            lock (m_list_characteristic_log)
+            {
+                m_list_characteristic_log.Add(str);
+            }
             refresh_timer_Tick(null, null);
         }
 
@@ -536,18 +545,24 @@ namespace UserSoftware
                 {
                     // The queue is drained from the front so entries appear in the order the
                     // events arrived. The handlers add entries from driver callbacks while this
-                    // loop runs on the main thread, and the list itself has no locking.
-                    while (m_list_device_log.Count > 0)
+                    // loop runs on the main thread, so each list is locked while it is used.
+                    lock (m_list_device_log)
                     {
-                        var x = m_list_device_log[0];
-                        AddLineToTextBox(x, txt_device_events, 1000);
-                        m_list_device_log.RemoveAt(0);
+                        while (m_list_device_log.Count > 0)
+                        {
+                            var x = m_list_device_log[0];
+                            AddLineToTextBox(x, txt_device_events, 1000);
+                            m_list_device_log.RemoveAt(0);
+                        }
                     }
-                    while (m_list_characteristic_log.Count > 0)
+                    lock (m_list_characteristic_log)
                     {
-                        var x = m_list_characteristic_log[0];
-                        AddLineToTextBox(x, txt_notifications, 1000);
-                        m_list_characteristic_log.RemoveAt(0);
+                        while (m_list_characteristic_log.Count > 0)
+                        {
+                            var x = m_list_characteristic_log[0];
+                            AddLineToTextBox(x, txt_notifications, 1000);
+                            m_list_characteristic_log.RemoveAt(0);
+                        }
                     }
                 });
             }
