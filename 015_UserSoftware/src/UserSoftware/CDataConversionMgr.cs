@@ -149,13 +149,13 @@ namespace UserSoftware
         {
             string mu_lcase = meas_unit_from.ToLower();
             string mut_lcase = meas_unit_to.ToLower();
-            // The from-unit is compared case-sensitively here, even though the lowercased copy
-            // exists. "grad" is treated like degrees. For example, 90 deg gives π/2 ≈ 1.5708 rad.
-            if (((meas_unit_from == "deg") || (meas_unit_from == "grad")) && (mut_lcase == "rad"))
+            // Both units are compared using their lowercased copies.
+            // "grad" is treated like degrees. For example, 90 deg gives π/2 ≈ 1.5708 rad.
+            if (((mu_lcase == "deg") || (mu_lcase == "grad")) && (mut_lcase == "rad"))
             {
                 return meas_value / (double)180 * Math.PI;
             }
-            if ((meas_unit_from == "rad") && ((mut_lcase == "deg") || (mut_lcase == "grad")))
+            if ((mu_lcase == "rad") && ((mut_lcase == "deg") || (mut_lcase == "grad")))
             {
                 return meas_value * (double)180 / Math.PI;
             }
