@@ -69,19 +69,19 @@ namespace UserSoftware
 		// Evento usuario: iniciar escaneo de dispositivos
 		void Btn_scanning_devices_start_Clicked(object sender, EventArgs e)
 		{
-			// The whole scan runs inside BeginInvokeOnMainThread, so the two 3000 ms waits block
-			// the UI thread; the Task.Run only defers the start.
+			// The whole scan runs inside BeginInvokeOnMainThread; the two 3000 ms waits are awaited
+			// so the UI thread stays free; the Task.Run only defers the start.
 			Task.Run(() =>
 			{
 				// Cambiar en el proceso en el thread principal
-				Device.BeginInvokeOnMainThread(() =>
+				Device.BeginInvokeOnMainThread(async () =>
 				{
 					try
 					{
 						// Escaneo de sensores
 						m_bth_drv.StartScanningForDevices(new Guid("00001818-0000-1000-8000-00805f9b34fb"));
 						// Espera para descubrir algun dispositivo
-						m_bth_drv.SleepWithEvents(3000).Wait();
+						await m_bth_drv.SleepWithEvents(3000);
 						// Parar el escaneo de sensores
 						m_bth_drv.StopScanningForDevices();
 						// Guarda en la lista
@@ -112,7 +112,7 @@ namespace UserSoftware
 						// Escaneo de sensores
 						m_bth_drv.StartScanningForDevices(new Guid("0000180d-0000-1000-8000-00805f9b34fb"));
 						// Espera para descubrir algun dispositivo
-						m_bth_drv.SleepWithEvents(3000).Wait();
+						await m_bth_drv.SleepWithEvents(3000);
 						// Parar el escaneo de sensores
 						m_bth_drv.StopScanningForDevices();
 						// Guarda en la lista
