@@ -94,6 +94,19 @@ namespace UserSoftware
                     return;
                 }
 
+                // Any earlier session is closed first: its meter and its log file.
+                btn_disconnect_Clicked(sender, e);
+                if (m_power_meter != null)
+                {
+                    m_power_meter.ev_connect -= OnAntConnected;
+                    m_power_meter.ev_disconnect -= OnAntDisconnected;
+                    m_power_meter.ev_log -= OnAntLog;
+                    m_power_meter.ev_ant_msg -= OnAntMsg;
+                    if (m_power_meter is System.IDisposable)
+                        (m_power_meter as System.IDisposable).Dispose();
+                    m_power_meter = null;
+                }
+
                 m_power_meter = new IxroraBikePowerMeter_BthDev();
 
 
