@@ -55,6 +55,7 @@ namespace UserSoftware
 		private ManualResetEvent _awaiter = new ManualResetEvent(false);
 		protected virtual void OwnAuthenticator_Error(object sender, AuthenticatorErrorEventArgs e)
 		{
+			LogedAccount = null;
 			_awaiter.Set();
 		}
 
@@ -115,7 +116,7 @@ namespace UserSoftware
 				{
 					if (Parameters.Length > 0)
 						Parameters += "&";
-					Parameters += kvp.Key + "=" + kvp.Value;
+					Parameters += Uri.EscapeDataString(kvp.Key) + "=" + Uri.EscapeDataString(kvp.Value ?? "");
 				}
 
 				HttpContent coded = new StringContent(Parameters, Encoding.UTF8, "application/x-www-form-urlencoded");
@@ -123,6 +124,8 @@ namespace UserSoftware
 				var response = http.PostAsync(AccessTokenUrl, coded);
 
 				var pageResult = response.Result;
+				if (!pageResult.IsSuccessStatusCode)
+					return Task.FromResult(ret);
 
 				RefreshResponse r_r = Unmarshaller<RefreshResponse>.Unmarshal(pageResult.Content.ReadAsStringAsync().Result);
 				item.oauth_token = r_r.AccessToken;
