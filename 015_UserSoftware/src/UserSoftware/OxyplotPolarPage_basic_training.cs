@@ -123,6 +123,7 @@ namespace UserSoftware
         System.Random rnd = new System.Random();
         
 		ITimer m_refresh_timer;
+        bool m_timer_was_running = false;
         string PARAM_TIME_NAME = "Time";
         string PARAM_TIME_UNIT = "sec";
         const int GRAPH_MAX_POINTS = 200;
@@ -191,6 +192,12 @@ namespace UserSoftware
                 // The time origin is reset before the timer is enabled, so the first tick of a run
                 // measures from the press.
                 m_start_time = DateTime.Now;
+                for (int c = 0; c < 2; c++)
+                {
+                    (msg10_graph_linear.Model.Series[c] as LineSeries).Points.Clear();
+                }
+                msg10_graph_linear.Model.ResetAllAxes();
+                msg10_graph_linear.Model.InvalidatePlot(true);
                 m_refresh_timer.Enabled = true;
             };
 
@@ -245,6 +252,22 @@ namespace UserSoftware
             Padding = new Thickness(0, 20, 0, 0);
             Content = layout;
 		}
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (m_timer_was_running)
+            {
+                m_refresh_timer.Enabled = true;
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            m_timer_was_running = m_refresh_timer.Enabled;
+            m_refresh_timer.Enabled = false;
+            base.OnDisappearing();
+        }
         
         /// <summary>
         /// Generates a synthetic reading on each tick, every 250 ms. The plots are updated through
