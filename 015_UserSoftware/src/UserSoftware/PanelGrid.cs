@@ -78,11 +78,14 @@ namespace UserSoftware
         {
             base.OnBindingContextChanged();
 
-            // Throws if the binding context is not a PageDefinition, since the as-cast yields
+            // Does nothing if the binding context is not a PageDefinition, since the as-cast yields
             // null.
-            this.panels = (this.BindingContext as frm_generic_param_grid_cv.PageDefinition).panels;
-            this.design = (this.BindingContext as frm_generic_param_grid_cv.PageDefinition).design;
-            this.pageIndex = (this.BindingContext as frm_generic_param_grid_cv.PageDefinition).pageIndex;
+            var pageDefinition = this.BindingContext as frm_generic_param_grid_cv.PageDefinition;
+            if (pageDefinition == null)
+                return;
+            this.panels = pageDefinition.panels;
+            this.design = pageDefinition.design;
+            this.pageIndex = pageDefinition.pageIndex;
         }
 
 
