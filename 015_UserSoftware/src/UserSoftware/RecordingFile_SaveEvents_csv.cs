@@ -27,9 +27,10 @@ namespace UserSoftware
             m_file_name = file_name;
 
             m_fs = DependencyService.Get<IFileStream>(DependencyFetchTarget.NewInstance);
-            // OpenOrCreate opens an existing file without truncating it, so writing starts at
-            // offset zero over any existing content.
+            // OpenOrCreate opens an existing file without truncating it, so the stream is cut to
+            // zero length before writing starts.
             m_fs.Initialize(m_file_name, Ixrora.SupportLib.XamarinForms.DependencyServices.FileMode.OpenOrCreate, Ixrora.SupportLib.XamarinForms.DependencyServices.FileAccess.ReadWrite);
+            m_fs.Stream.SetLength(0);
 
             m_writer = new StreamWriter(m_fs.Stream);
         }
