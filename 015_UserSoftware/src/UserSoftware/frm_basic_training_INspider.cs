@@ -1003,9 +1003,9 @@ namespace UserSoftware
                 left_pedal_power_perc_avg = 100.0 - m_right_pedal_power_perc_avg;
             }
 
-            ScreenUpdateData_cntrl(m_left_torque_effectiveness_perc_is_valid, left_pedal_power_perc, left_pedal_power_perc_avg, param_balance_left);
+            ScreenUpdateData_cntrl(m_right_pedal_power_is_valid, left_pedal_power_perc, left_pedal_power_perc_avg, param_balance_left);
 
-            ScreenUpdateData_cntrl(m_right_torque_effectiveness_perc_is_valid, m_right_pedal_power_perc, m_right_pedal_power_perc_avg, param_balance_right);
+            ScreenUpdateData_cntrl(m_right_pedal_power_is_valid, m_right_pedal_power_perc, m_right_pedal_power_perc_avg, param_balance_right);
 
             // - UpdateData - param_oca
 
