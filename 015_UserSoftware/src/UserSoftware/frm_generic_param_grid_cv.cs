@@ -56,12 +56,12 @@ namespace UserSoftware
             m_page_design = page_design;
             int count = page_panels.Length;
             SetCarouselVisibility(count);
-            m_items_source.Clear();
+            m_items_source = new List<View>();
             for (int i = 0; i < count; i++)
             {
                 m_items_source.Add(new PanelGrid(i, m_page_panels[i], m_page_design[i]));
             }
-            // The same list instance is reassigned after being refilled.
+            // A new list instance is assigned after being filled.
             Carousel.ItemsSource = m_items_source;
             // Indicators start on page 0 to match a freshly loaded carousel.
             Indicators.SoftInitialize(count, 0);
@@ -71,7 +71,7 @@ namespace UserSoftware
         {
             m_page_panels = page_panels;
             int count = page_panels.Length;
-            m_items_source.Clear();
+            m_items_source = new List<View>();
             for (int i = 0; i < count; i++)
             {
                 m_items_source.Add(new PanelGrid(i, m_page_panels[i], m_page_design[i]));
