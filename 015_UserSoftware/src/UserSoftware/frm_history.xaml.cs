@@ -242,16 +242,18 @@ namespace UserSoftware
                   return;
 
                 // guardamos el historial, para que no haga falta volverlo a subir
-                var files_uploaded_to = file_item.files_uploaded_to;
-                // Records each service only once, even when the ride has several FIT files
-                // uploaded to it.
-                if (!files_uploaded_to.Exists(x => x == web_action.WebName))
-                {
-                  file_item.files_uploaded_to.Add (web_action.WebName);
-                  // Save called from a background thread; it reads ListItems, which the UI thread
-                  // owns.
-                  SaveItemList();
-                }
+                Device.BeginInvokeOnMainThread(() => {
+                  var files_uploaded_to = file_item.files_uploaded_to;
+                  // Records each service only once, even when the ride has several FIT files
+                  // uploaded to it.
+                  if (!files_uploaded_to.Exists(x => x == web_action.WebName))
+                  {
+                    file_item.files_uploaded_to.Add (web_action.WebName);
+                    // Save runs on the main thread; it reads ListItems, which the UI thread
+                    // owns.
+                    SaveItemList();
+                  }
+                });
               }
               catch (Exception ex)
               {
