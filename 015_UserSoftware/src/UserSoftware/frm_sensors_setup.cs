@@ -227,6 +227,7 @@ namespace UserSoftware
             }
             catch (Exception ex)
             {
+                await UserWindows.CloseActivityAsync(this);
                 UserWindows.ShowWarning(this, ex, false);
                 return;
             }
