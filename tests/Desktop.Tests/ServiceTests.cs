@@ -61,6 +61,29 @@ public class ServiceTests : IDisposable
     }
 
     [Fact]
+    public void D13_AClickOnLoadDuringTheLoadStartsNoSecondLoad()
+    {
+        string image = Path.Combine(Path.GetTempPath(), "desktop-tests-image.bin");
+        string fw = Path.Combine(Path.GetTempPath(), "desktop-tests-twice.fw");
+        File.WriteAllBytes(image, Enumerable.Range(0, 600).Select(i => (byte)i).ToArray());
+        int new_rev = Sim.PowerMeter.SwRevision + 10;
+        File.Delete(fw);
+        IxroraBikePowerMeter_AntDev.FwCreateFile(new List<string> { image }, fw, 1, 110, 60, 114, 1, 9, new_rev, 0, 256);
+        app.Post(() => DesktopApp.Named<ButtonFlat>(service, "btn_select_file").PerformClick());
+        app.AnswerFile(fw);
+
+        // A double click: the second click arrives while the first one's load runs.
+        app.Post(() => DesktopApp.Named<ButtonFlat>(service, "btn_load_file").PerformClick());
+        app.Post(() => DesktopApp.Named<ButtonFlat>(service, "btn_load_file").PerformClick());
+        Form result = app.Modal();
+        Assert.Contains("loaded successfuly", app.Ui(() => DesktopApp.All<Label>(result).Single().Text));
+        app.Answer(DialogResult.OK);
+        Assert.Equal(new_rev, Sim.PowerMeter.SwRevision);
+        System.Threading.Thread.Sleep(3000);
+        Assert.Null(app.Ui(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible)));
+    }
+
+    [Fact]
     public void D13_AFailedLoadWritesItsLog()
     {
         string image = Path.Combine(Path.GetTempPath(), "desktop-tests-image.bin");

@@ -22,6 +22,7 @@ namespace UserSoftware
         /// </summary>
         bool m_form_loaded;
         bool m_form_showed;
+        bool m_fw_loading;
         bool m_filter_level_read;
         bool m_balance_read;
         bool m_balance_to_program;
@@ -95,7 +96,7 @@ namespace UserSoftware
         public bool IPanelMain_QueryHide()
         {
             if (!m_form_loaded) return false;
-            return true;
+            return !m_fw_loading;
         }
         public void IPanelMain_Hide()
         {
@@ -185,6 +186,7 @@ namespace UserSoftware
 
         private void btn_select_file_Click(object sender, EventArgs e)
         {
+            if (m_fw_loading) return;
             try
             {
                 // The timer is paused while the modal dialog and header read run. The finally
@@ -234,6 +236,7 @@ namespace UserSoftware
         }
         private void btn_load_file_Click(object sender, EventArgs e)
         {
+            if (m_fw_loading) return;
             Cursor form_cursor = this.Cursor;
 
             try
@@ -258,6 +261,7 @@ namespace UserSoftware
 
                 Cursor = Cursors.WaitCursor;
                 refresh_timer.Enabled = false;
+                m_fw_loading = true;
                 // Cleared before each load. AddLog appends to it from the worker thread, and the
                 // text is written to the log file only if the load fails.
                 m_fwload_log = "";
@@ -345,6 +349,7 @@ namespace UserSoftware
             finally
             {
                 this.Cursor = form_cursor;
+                m_fw_loading = false;
                 refresh_timer.Enabled = true;
                 CConnectionStatusMgr.Instance.Show_Toast_Notification = true;
             }
