@@ -136,6 +136,16 @@ namespace UserSoftware
         }
 
         /// <summary>
+        /// Resumes the ticks when the page is shown again, so queued data is drained and displayed.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            m_refresh_timer.Enabled = true;
+        }
+
+        /// <summary>
         /// Runs outside the refresh tick while the timer drains the same list, so every access goes
         /// through the same lock.
         /// </summary>
