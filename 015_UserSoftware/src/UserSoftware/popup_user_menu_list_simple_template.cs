@@ -21,6 +21,7 @@ namespace UserSoftware
 
         public void ReassignListItems(bool add_separator = false)
         {
+            ListView.ItemsSource = ListItems;
             ListView.ItemTemplate = new Xamarin.Forms.DataTemplate(typeof(CView));
             ListView.BindingContext = ListItems;
             // Optional gray 1-unit lines above the first item and after every item.
