@@ -128,6 +128,10 @@ namespace Ixrora.BthDrv_Windows_win10
                 IAsyncOperation<BluetoothLEDevice> taskLEDevice = BluetoothLEDevice.FromBluetoothAddressAsync(device_address.Value);
                 taskLEDevice.AsTask().Wait();
                 BluetoothLEDevice w_device = taskLEDevice.GetResults();
+                if (w_device == null)
+                {
+                    throw new Exception(String.Format("Error connecting to '{0}' device. The device was not found; ensure it is switched on and in range, and try again.", device_name));
+                }
 
                 // The status handler is attached before services are listed, but it ignores events
                 // until m_is_connected is set below.
