@@ -36,6 +36,7 @@ namespace UserSoftware
             // NewInstance gives each recording file its own stream, rather than a shared one.
             m_fs = DependencyService.Get<IFileStream>(DependencyFetchTarget.NewInstance);
             m_fs.Initialize(m_file_name, global::Ixrora.SupportLib.XamarinForms.DependencyServices.FileMode.OpenOrCreate, Ixrora.SupportLib.XamarinForms.DependencyServices.FileAccess.ReadWrite);
+            m_fs.Stream.SetLength(0);
             m_fit_encode = new Dynastream.Fit.Encode();
             // The encoder writes the FIT header on Open. Close later completes the file, so
             // CloseFile must be called for the file to be usable.
