@@ -205,12 +205,12 @@ namespace UserSoftware
 
                             m_dist_vs_alt_2line_baro.AddValue(m_total_distance_m, barometer_altitude.Value);
 
-                            // The grade is taken from offset_total, not slope_actual. Both must be
+                            // The grade is taken from the slope, not the intercept. Both must be
                             // non-null, otherwise the grade stays null.
-                            m_dist_vs_alt_2line_baro.GetLineValues(out double? slope_actual, out double? offset_total);
-                            if (slope_actual != null && offset_total != null)
+                            m_dist_vs_alt_2line_baro.GetLineValues(out double? yintercept, out double? slope);
+                            if (yintercept != null && slope != null)
                             {
-                                altitude_baro_linear = offset_total;
+                                altitude_baro_linear = slope;
                             }
                             altitude_baro_avg_30 = m_time_vs_alt_avg_baro.GetAvg(10);
                         }
@@ -231,10 +231,10 @@ namespace UserSoftware
                         m_time_vs_alt_avg_gps.SetValue(delta_t_total_sec.Value, altitude_actual.Value);
                         m_dist_vs_alt_2line_gps.AddValue(m_total_distance_m, altitude_actual.Value);
 
-                        m_dist_vs_alt_2line_gps.GetLineValues(out double? slope_actual, out double? offset_total);
-                        if (slope_actual != null && offset_total != null)
+                        m_dist_vs_alt_2line_gps.GetLineValues(out double? yintercept, out double? slope);
+                        if (yintercept != null && slope != null)
                         {
-                            altitude_gps_linear = offset_total;
+                            altitude_gps_linear = slope;
                         }
 
                         altitude_gps_avg_30 = m_time_vs_alt_avg_gps.GetAvg(10);
