@@ -332,9 +332,9 @@ namespace Ixrora.BthDrv_Mac
             }
 
             // add service characteristics
-            foreach (CoreBluetooth.CBCharacteristic mac_characterictic in mac_service.Characteristics)
+            foreach (CoreBluetooth.CBCharacteristic mac_characteristic in mac_service.Characteristics)
             {
-                System.Guid uuid_characteristic = new Guid( MacConversions.CBUUIDToString(mac_characterictic.UUID));
+                System.Guid uuid_characteristic = new Guid( MacConversions.CBUUIDToString(mac_characteristic.UUID));
                 BthCharacteristic_Mac characteristic = service.service_characteristics.Find(x => x.uuid_characteristic == uuid_characteristic);
                 // as with services, an existing wrapper keeps its notify flags and last data and
                 // only gets the new native object.
@@ -342,12 +342,12 @@ namespace Ixrora.BthDrv_Mac
                 {
                     characteristic = new BthCharacteristic_Mac(service);
                     characteristic.uuid_characteristic = uuid_characteristic;
-                    characteristic.mac_characteristic = mac_characterictic;
+                    characteristic.mac_characteristic = mac_characteristic;
                     service.service_characteristics.Add(characteristic);
                 }
                 else
                 {
-                    characteristic.mac_characteristic = mac_characterictic;
+                    characteristic.mac_characteristic = mac_characteristic;
                 }
             }
 
@@ -362,18 +362,16 @@ namespace Ixrora.BthDrv_Mac
                 return;
             }
 
-            CoreBluetooth.CBCharacteristic mac_characterictic = e.Characteristic;
+            CoreBluetooth.CBCharacteristic mac_characteristic = e.Characteristic;
 
             // a failed or empty update is dropped. GetLastData keeps returning the previous value,
             // or null after a read request.
-            if (e.Error != null || mac_characterictic.Value == null)
+            if (e.Error != null || mac_characteristic.Value == null)
             {
                 return;
             }
 
             // find bth service
-            CoreBluetooth.CBCharacteristic mac_characteristic = mac_characterictic;
-
             System.Guid uuid_service = new System.Guid(MacConversions.CBUUIDToString(mac_characteristic.Service.UUID));
             Ixrora.BthDrv_Interfaces.IBthService bth_service = (this as Ixrora.BthDrv_Interfaces.IBthDevice).GetBthService(uuid_service);
             if (bth_service == null)
@@ -391,7 +389,7 @@ namespace Ixrora.BthDrv_Mac
             }
 
             // apple value changed to bth characteristic
-            byte[] data = mac_characterictic.Value.ToArray();
+            byte[] data = mac_characteristic.Value.ToArray();
             (bth_characteristic as BthCharacteristic_Mac).OnCharacteristic_ValueChanged(data);
         }
 
@@ -405,11 +403,9 @@ namespace Ixrora.BthDrv_Mac
                 return;
             }
 
-            CoreBluetooth.CBCharacteristic mac_characterictic = e.Characteristic;
+            CoreBluetooth.CBCharacteristic mac_characteristic = e.Characteristic;
 
             // find bth service
-            CoreBluetooth.CBCharacteristic mac_characteristic = mac_characterictic;
-
             System.Guid uuid_service = new System.Guid(MacConversions.CBUUIDToString(mac_characteristic.Service.UUID));
             Ixrora.BthDrv_Interfaces.IBthService bth_service = (this as Ixrora.BthDrv_Interfaces.IBthDevice).GetBthService(uuid_service);
             if (bth_service == null)
