@@ -210,7 +210,7 @@ namespace Ixrora.BthDrv_Windows_win10
 
         List<IBthService> IBthDevice.GetAllBthServices()
         {
-            List<IBthService> pyt_services = new List<IBthService>();
+            List<IBthService> bth_services = new List<IBthService>();
 
             // Callers get their own list, so later additions to device_services do not affect
             // their iteration.
@@ -218,11 +218,11 @@ namespace Ixrora.BthDrv_Windows_win10
             {
                 foreach (IBthService bth_service in device_services)
                 {
-                    pyt_services.Add(bth_service);
+                    bth_services.Add(bth_service);
                 }
             }
 
-            return pyt_services;
+            return bth_services;
         }
 
         // Connect lists every service before it returns, so a timeout has nothing to wait for.

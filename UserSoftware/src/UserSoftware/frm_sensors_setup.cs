@@ -207,10 +207,10 @@ namespace UserSoftware
                         // The default display name is built from the device's Bluetooth name. The
                         // user can change it later with rename.
                         sensor_item.user_device_name = string.Format(MsgLocale.frm_sensors_setup_btn_add_Clicked_default_sensor_name, bth_device.BthDeviceName);
-                        VMListSimpleImage sereted_sensor = CreateItemList(sensor_item);
+                        VMListSimpleImage added_sensor = CreateItemList(sensor_item);
                         // The item's Id, set by CreateItemList from the sensor type, picks the
                         // group it goes into.
-                        GetSensorGroup(sereted_sensor.Id).Add(sereted_sensor);
+                        GetSensorGroup(added_sensor.Id).Add(added_sensor);
                         SaveItemList();
                     }
                     catch (Exception ex)
