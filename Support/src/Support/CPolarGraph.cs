@@ -179,11 +179,11 @@ namespace Support
                 };
                 model.Annotations.Add(plotmodel_area_annotation);
 
-                CIRCULAR_SEGMENT_DATA segmentata;
-                segmentata = new CIRCULAR_SEGMENT_DATA();
-                segmentata.key = "";
-                segmentata.module_perc = 0;
-                m_list_circular_segment_data.Add(segmentata);
+                CIRCULAR_SEGMENT_DATA segment_data;
+                segment_data = new CIRCULAR_SEGMENT_DATA();
+                segment_data.key = "";
+                segment_data.module_perc = 0;
+                m_list_circular_segment_data.Add(segment_data);
             }
 
             // **********************************
@@ -323,10 +323,10 @@ namespace Support
                     // oldest shown loop is dropped.
                     for (int index = first_index_enable; index != base_index; index++)
                     {
-                        LineSeries toItem = m_control.Model.Series[index + 1] as LineSeries;
-                        LineSeries fromItem = m_control.Model.Series[index] as LineSeries;
-                        fromItem.Points.Clear();
-                        fromItem.Points.AddRange(toItem.Points);
+                        LineSeries fromItem = m_control.Model.Series[index + 1] as LineSeries;
+                        LineSeries toItem = m_control.Model.Series[index] as LineSeries;
+                        toItem.Points.Clear();
+                        toItem.Points.AddRange(fromItem.Points);
                     }
                     plotmodel_line.Points.Clear();
                     plotmodel_line.Points.Add(new DataPoint(module, angle_deg));
@@ -598,10 +598,10 @@ namespace Support
                     // New arrows take the next free slot. Nothing here checks that
                     // m_number_line_arrows is below maximum_line_arrows, so adding beyond it
                     // indexes out of the reserved range.
-                    int annotation_index = (m_maximum_last_loops + 1 + m_number_line_arrows);
-                    int series_index = m_number_line_arrows;
-                    annotation = view.Model.Annotations[series_index] as ArrowAnnotation;
-                    series = view.Model.Series[annotation_index] as LineSeries;
+                    int series_index = (m_maximum_last_loops + 1 + m_number_line_arrows);
+                    int annotation_index = m_number_line_arrows;
+                    annotation = view.Model.Annotations[annotation_index] as ArrowAnnotation;
+                    series = view.Model.Series[series_index] as LineSeries;
 
                     series.Title = name;
                     series.IsVisible = true;
@@ -671,10 +671,10 @@ namespace Support
                 {
                     // Segment series come after the loops, the current loop and all arrow series;
                     // segment annotations come after all arrow annotations.
-                    int annotation_index = (m_maximum_last_loops + m_maximum_line_arrows + 1 + m_number_circular_segments);
-                    int series_index = (m_maximum_line_arrows + m_number_circular_segments);
-                    annotation = view.Model.Annotations[series_index] as PolygonAnnotation;
-                    series = view.Model.Series[annotation_index] as LineSeries;
+                    int series_index = (m_maximum_last_loops + m_maximum_line_arrows + 1 + m_number_circular_segments);
+                    int annotation_index = (m_maximum_line_arrows + m_number_circular_segments);
+                    annotation = view.Model.Annotations[annotation_index] as PolygonAnnotation;
+                    series = view.Model.Series[series_index] as LineSeries;
 
                     series.Title = name;
                     series.IsVisible = legend_visible;
@@ -686,12 +686,12 @@ namespace Support
                     annotation.Stroke = borde_color;
                     annotation.TextColor = borde_color;
 
-                    CIRCULAR_SEGMENT_DATA segmentata = m_list_circular_segment_data[m_number_circular_segments];
-                    segmentata.key = key;
+                    CIRCULAR_SEGMENT_DATA segment_data = m_list_circular_segment_data[m_number_circular_segments];
+                    segment_data.key = key;
                     // Stored as a fraction, so 50 (percent) gives 0.5, later multiplied by the
                     // axis maximum.
-                    segmentata.module_perc = module_perc / 100;
-                    m_list_circular_segment_data[m_number_circular_segments] = segmentata;
+                    segment_data.module_perc = module_perc / 100;
+                    m_list_circular_segment_data[m_number_circular_segments] = segment_data;
 
                     // Outline: the centre, then one point per degree from the start to the end
                     // angle, then the end angle again so the arc closes exactly when the span is
@@ -737,15 +737,15 @@ namespace Support
             PlotView view = m_control;
             MagnitudeAxis axis_module = view.Model.Axes[1] as MagnitudeAxis;
             ArrowAnnotation annotation;
-            DataPoint datatpo;
+            DataPoint datapoint;
             int annotation_index;
             for (int i = 0; i < m_number_line_arrows; i++)
             {
                 annotation_index = i;
                 annotation = view.Model.Annotations[annotation_index] as ArrowAnnotation;
-                datatpo = annotation.EndPoint;
-                datatpo = new DataPoint(axis_module.ActualMaximum, datatpo.Y);
-                annotation.EndPoint = datatpo;
+                datapoint = annotation.EndPoint;
+                datapoint = new DataPoint(axis_module.ActualMaximum, datapoint.Y);
+                annotation.EndPoint = datapoint;
             }
         }
 
@@ -755,7 +755,7 @@ namespace Support
             MagnitudeAxis axis_module = view.Model.Axes[1] as MagnitudeAxis;
             int annotation_index;
             PolygonAnnotation annotation;
-            DataPoint datatpo;
+            DataPoint datapoint;
             for (int i = 0; i < m_number_circular_segments; i++)
             {
                 annotation_index = m_maximum_line_arrows + i;
@@ -764,9 +764,9 @@ namespace Support
                 // get radius module_perc times the axis maximum.
                 for (int p = 1; p < annotation.Points.Count - 1; p++)
                 {
-                    datatpo = annotation.Points[p];
-                    datatpo = new DataPoint((double)m_list_circular_segment_data[i].module_perc * (double)axis_module.ActualMaximum, datatpo.Y);
-                    annotation.Points[p] = datatpo;
+                    datapoint = annotation.Points[p];
+                    datapoint = new DataPoint((double)m_list_circular_segment_data[i].module_perc * (double)axis_module.ActualMaximum, datapoint.Y);
+                    annotation.Points[p] = datapoint;
                 }
             }
         }
