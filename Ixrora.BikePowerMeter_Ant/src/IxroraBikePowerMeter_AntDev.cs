@@ -1018,7 +1018,7 @@ namespace Ixrora.BikePowerMeter_Ant
         /// up to CAL_MSG_RETRIES attempts. The result is true only when the device reports state 0
         /// after the last block.
         /// </summary>
-        public bool FwLoadFile(byte[] bytes_file_name, IxroraBikePowerMeter_FwLoadProgressEvents progressDialog, bool ignore_revision_check, string window_caption)
+        public bool FwLoadFile(byte[] file_bytes, IxroraBikePowerMeter_FwLoadProgressEvents progressDialog, bool ignore_revision_check, string window_caption)
         {
             string fn = "FwLoadFile";
             List<byte> msg_burst = new List<byte>();
@@ -1058,7 +1058,7 @@ namespace Ixrora.BikePowerMeter_Ant
                 if (progressDialog != null)
                     progressDialog.IxroraBikePowerMeter_FwLoadProgressEvents_SetCaption(window_caption);
 
-                FwLoadFile_ReadHeader(bytes_file_name, out file_id_from_file, out file_model_from_file, out file_rev_from_file, out hw_man_id_from_file,
+                FwLoadFile_ReadHeader(file_bytes, out file_id_from_file, out file_model_from_file, out file_rev_from_file, out hw_man_id_from_file,
                                       out hw_model_from_file, out hw_rev_min_from_file, out hw_rev_max_from_file, out fw_rev_from_file, out fw_crc_from_file,
                                       out fw_base_addr_from_file, out block_length, out file_num_bytes_from_file, out file_header_size_from_file, out file_block_number_from_file,
                                       out file_count, out file_length);
@@ -1292,8 +1292,8 @@ namespace Ixrora.BikePowerMeter_Ant
                             // Every block is block_length bytes except the last, which takes only
                             // what remains of the file. sub_data_check trims that last burst so no
                             // zero padding is sent.
-                            long count = ((i + data.Length) <= bytes_file_name.Length) ? data.Length : (bytes_file_name.Length - i);
-                            Array.Copy(bytes_file_name, (int)i, data, 0, (int)count);
+                            long count = ((i + data.Length) <= file_bytes.Length) ? data.Length : (file_bytes.Length - i);
+                            Array.Copy(file_bytes, (int)i, data, 0, (int)count);
                             i += count;
                             byte[] sub_data_check = new byte[count];
                             Array.Copy(data, sub_data_check, (int)count);
@@ -1523,7 +1523,7 @@ namespace Ixrora.BikePowerMeter_Ant
                 ushort working_period = DEF_WORKING_PERIOD;
                 // rate_hz is in messages per second. Example: 32 Hz gives a period of 1024, and 0
                 // keeps the default period.
-                if (rate_hz != 0)
+                if (rate_hz != DEF_WORKING_FREQ)
                     working_period = (ushort)(32768 / rate_hz);
                 SetWorkingPeriod_(working_period);
                 // These flags add a timestamp, RSSI and device id to received messages. The RSSI

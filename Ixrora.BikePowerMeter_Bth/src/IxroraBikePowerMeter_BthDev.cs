@@ -968,7 +968,7 @@ namespace Ixrora.BikePowerMeter_Bth
             // 0x50 yet, gives INVALID.
             switch (model - FW_HW_MODEL_INPOWER) {
                 case 0:
-                case 300 - FW_HW_MODEL_INPOWER:
+                case FW_HW_MODEL_INPOWER_2 - FW_HW_MODEL_INPOWER:
                     return POWER_MODEL.INPOWER;
 
                 case 1:
@@ -986,7 +986,7 @@ namespace Ixrora.BikePowerMeter_Bth
 
 
 
-        public bool FwLoadFile(byte[] bytes_file_name, IxroraBikePowerMeter_FwLoadProgressEvents progressDialog,
+        public bool FwLoadFile(byte[] file_bytes, IxroraBikePowerMeter_FwLoadProgressEvents progressDialog,
             bool ignore_revision_check, string window_caption)
         {
             const string function_name = "FwLoadFile";
@@ -1038,7 +1038,7 @@ namespace Ixrora.BikePowerMeter_Bth
                     progressDialog.IxroraBikePowerMeter_FwLoadProgressEvents_SetCaption(window_caption);
                 }
 
-                FwLoadFile_ReadHeader(bytes_file_name, out file_id, out file_model, out file_revision, out hw_manufacturer_id, out hw_model, out hw_revision_min, out hw_revision_max, out fw_revision, out fw_crc, out fw_base_address, out block_length, out file_number_bytes_read, out file_header_size, out file_block_number, out file_count, out file_length);
+                FwLoadFile_ReadHeader(file_bytes, out file_id, out file_model, out file_revision, out hw_manufacturer_id, out hw_model, out hw_revision_min, out hw_revision_max, out fw_revision, out fw_crc, out fw_base_address, out block_length, out file_number_bytes_read, out file_header_size, out file_block_number, out file_count, out file_length);
 
                 if (file_id != FW_FILE_ID) {
                     throw new IxroraBikePowerMeterException(MsgLocale.error_invalid_field_in_fw_file + " FileId");
@@ -1323,8 +1323,8 @@ namespace Ixrora.BikePowerMeter_Bth
 
                             // The last block may be short: only the bytes left in the file are
                             // copied, so a block is never padded to block_length here.
-                            long byte_to_copy = (long)(current_position + bytes.Length <= bytes_file_name.Length ? bytes.Length : (bytes_file_name.Length - current_position));
-                            Array.Copy(bytes_file_name, (int)current_position, bytes, 0, (int)byte_to_copy);
+                            long byte_to_copy = (long)(current_position + bytes.Length <= file_bytes.Length ? bytes.Length : (file_bytes.Length - current_position));
+                            Array.Copy(file_bytes, (int)current_position, bytes, 0, (int)byte_to_copy);
                             current_position += byte_to_copy;
 
                             byte[] bytes_to_copy = new byte[byte_to_copy];
@@ -1582,8 +1582,8 @@ public int WorkingFrequency
                 // The period is 32768 / frequency, so 4 Hz gives 8192; a frequency of
                 // DEF_WORKING_FREQ selects DEF_WORKING_PERIOD instead, which also avoids dividing
                 // by zero.
-                ushort working_freq = (value == DEF_WORKING_FREQ ? DEF_WORKING_PERIOD : (ushort)(32768 / value));
-                SetWorkingPeriod_(working_freq);
+                ushort working_period = (value == DEF_WORKING_FREQ ? DEF_WORKING_PERIOD : (ushort)(32768 / value));
+                SetWorkingPeriod_(working_period);
             }
         }
 
