@@ -322,17 +322,16 @@ namespace Ixrora.BthDrv_Droid
 			if (m_disposed) return;
 			try
 			{ 
-				BluetoothGattCharacteristic droid_characteristic = characteristic;
-                Guid service_uuid = DroidConversions.JavaUUIDToUuid(droid_characteristic.Service.Uuid);
+                Guid service_uuid = DroidConversions.JavaUUIDToUuid(characteristic.Service.Uuid);
                 IBthService bth_service = ((IBthDevice)this).GetBthService(service_uuid, 0);
                 if (bth_service == null)
                     return;
 
-                Guid characteristic_uuid = DroidConversions.JavaUUIDToUuid(droid_characteristic.Uuid);
-                var characteristic2 = bth_service.GetBthCharacteristic(characteristic_uuid, 0);
-                if (characteristic2 == null)
+                Guid characteristic_uuid = DroidConversions.JavaUUIDToUuid(characteristic.Uuid);
+                var bth_characteristic = bth_service.GetBthCharacteristic(characteristic_uuid, 0);
+                if (bth_characteristic == null)
                     return;
-                (characteristic2 as BthCharacteristic_Droid).OnCharacteristic_ValueWritten();
+                (bth_characteristic as BthCharacteristic_Droid).OnCharacteristic_ValueWritten();
             }
             catch (Exception)
             {
@@ -374,13 +373,12 @@ namespace Ixrora.BthDrv_Droid
 			if (status != GattStatus.Success || characteristic.GetValue() == null)
 				return;
 
-			BluetoothGattCharacteristic droid_characteristic = characteristic;
-			Guid service_uuid = DroidConversions.JavaUUIDToUuid(droid_characteristic.Service.Uuid);
+			Guid service_uuid = DroidConversions.JavaUUIDToUuid(characteristic.Service.Uuid);
 			IBthService bth_service = ((IBthDevice)this).GetBthService(service_uuid, 0);
 			if (bth_service == null)
 				return;
 
-			Guid characteristic_uuid = DroidConversions.JavaUUIDToUuid(droid_characteristic.Uuid);
+			Guid characteristic_uuid = DroidConversions.JavaUUIDToUuid(characteristic.Uuid);
 			var bth_characteristic_base = bth_service.GetBthCharacteristic(characteristic_uuid, 0);
 			if (bth_characteristic_base == null)
 				return;

@@ -206,8 +206,8 @@ namespace Ixrora.BthDrv_Mac
             }
 
             // if new device add to the discovered bt device list, if not already there
-            BthDevice_Mac bth_exiting = m_bth_devices_discovered.Find(x => ((x.device_name == device_name) && (x.mac_identifier == mac_peripheral.Identifier)));
-            if (bth_exiting == null)
+            BthDevice_Mac bth_existing = m_bth_devices_discovered.Find(x => ((x.device_name == device_name) && (x.mac_identifier == mac_peripheral.Identifier)));
+            if (bth_existing == null)
             {
                 m_bth_devices_discovered.Add(bth_dev);
             }

@@ -91,11 +91,11 @@ namespace Ixrora.BthDrv_Windows_win10
                 byte[] guid_bytes = windows_service.Uuid.ToByteArray();
                 guid_bytes[0] = (byte)((i >> 8) & 0xFF);
                 guid_bytes[1] = (byte)(i & 0xFF);
-                Guid service_guid = new Guid(guid_bytes);
+                Guid uuid_characteristic = new Guid(guid_bytes);
 
                 // Each miss makes a separate GetCharacteristics call, up to 65535 calls, so this
                 // can be slow.
-                IBthCharacteristic bth_characteristic = (this as IBthService).GetBthCharacteristic(service_guid);
+                IBthCharacteristic bth_characteristic = (this as IBthService).GetBthCharacteristic(uuid_characteristic);
                 if (bth_characteristic != null)
                 {
                     characteristics.Add(bth_characteristic);
