@@ -271,22 +271,18 @@ namespace UserSoftware
         {
         }
 
-        void _LoadBthDrv(string btr_drv_name)
+        void _LoadBthDrv(string bth_drv_file)
         {
             // Creates a new domain on each load. Because Load is called from this domain, the
             // assembly and its types are also loaded into the current domain, and the driver
             // object is created here, not in my_domain.
             my_domain = AppDomain.CreateDomain("MyDomain");
 
-            string assemblyname;
-
-            assemblyname = btr_drv_name;
-
             // AssemblyNameを持つAssemblyインスタンスを生成する
-            string path = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, assemblyname));
-            AssemblyName assemblname = AssemblyName.GetAssemblyName(path);
+            string path = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, bth_drv_file));
+            AssemblyName assembly_name = AssemblyName.GetAssemblyName(path);
 
-            Assembly assembly = my_domain.Load(assemblname);
+            Assembly assembly = my_domain.Load(assembly_name);
 
             // Assemblyから型を収得する
             m_bth_drv = null;

@@ -150,7 +150,7 @@ namespace UserSoftware
         /// <summary>
         /// Connects to ant+ power meter
         /// </summary>
-        public void Ant_Connect(POWER_MODEL power_model, CONNECTION_CommType comm_type, uint serial_nuber_32bits, UInt16 rate_hz)
+        public void Ant_Connect(POWER_MODEL power_model, CONNECTION_CommType comm_type, uint serial_number_32bits, UInt16 rate_hz)
         {
             IxroraBikePowerMeter_AntDev antd = null;
             IxroraBikePowerMeter_BthDev bth = null;
@@ -179,7 +179,7 @@ namespace UserSoftware
                     if (!BthMgr.IsInitialized()) BthMgr.Initialize();
                     // Scans for up to 8000 (the value passed) for the given serial. A null result
                     // is turned into a "not connected" exception.
-                    bth_dev = BthMgr.Instance.ScanForDeviceInpower(serial_nuber_32bits, 8000);
+                    bth_dev = BthMgr.Instance.ScanForDeviceInpower(serial_number_32bits, 8000);
                     if (bth_dev == null) throw new Exception(string.Format(MsgLocale.CConnectionStatusMgr_CONNECTION_STATUS_NOT_CONNECTED_TO, CGlobal.GetPwr_ModelName_ToString(CfgDataMgr.Instance.CfgPwrData.power_model)));
                     m_power_meter = bth;
                 }
@@ -197,7 +197,6 @@ namespace UserSoftware
                     //connect
                     if (comm_type == CONNECTION_CommType.COMMTYPE_ANTPLUS)
                     {
-                        UInt32 serial_number_32bits = (UInt32)serial_nuber_32bits;
                         // serial_number_16bits is computed but not passed on; only the 32-bit
                         // serial reaches Connect.
                         UInt16 serial_number_16bits = Convert.ToUInt16(serial_number_32bits & 0x0000FFFF);

@@ -681,13 +681,13 @@ namespace UserSoftware
         /// <summary>
         /// evekt that notify when a device has been connected or disconnected
         /// </summary>
-        void OnEventDeviceConnectionStatus(DEVICE_NAME device_name, string user_devic_name, bool is_connected)
+        void OnEventDeviceConnectionStatus(DEVICE_NAME device_name, string user_device_name, bool is_connected)
         {
             // Once stopping, events are dropped, so no status updates are raised after a stop.
             if (m_is_stoping)
                 return;
             if (EventDeviceConnectionStatus != null)
-                EventDeviceConnectionStatus(this, device_name, user_devic_name, is_connected);
+                EventDeviceConnectionStatus(this, device_name, user_device_name, is_connected);
         }
     }
 }

@@ -225,18 +225,18 @@ namespace UserSoftware
             }
 
             Label lbl_inp = sender as Label;
-            string forintoforlabel = "";
+            string max_text = "";
             if (lbl_inp == lbl_name)
             {
                 // Each label is sized to fit a fixed sample text, so the font does not change as
                 // the value changes.
-                forintoforlabel = cntrl_support.GetLabelNameMaxText();
+                max_text = cntrl_support.GetLabelNameMaxText();
             }
             else if (lbl_inp == lbl_value)
             {
-                forintoforlabel = cntrl_support.GetLabelTimeValueMaxText();
+                max_text = cntrl_support.GetLabelTimeValueMaxText();
             }
-            double fontPanel = cntrl_support.CalculateLabelFontSize(lbl_inp, forintoforlabel);
+            double fontPanel = cntrl_support.CalculateLabelFontSize(lbl_inp, max_text);
             // The font is assigned only when it differs, which avoids a layout pass that could
             // start another resize.
             if (fontPanel != lbl_inp.FontSize)

@@ -272,13 +272,13 @@ namespace UserSoftware
     /// login if needed), then uploads. Every dialog is marshalled to the main thread because this
     /// runs from a background task. Returns true when the file was uploaded.
     /// </summary>
-    async Task<bool> WebUploadAsync(IWebUpload web_upoad, string file_name)
+    async Task<bool> WebUploadAsync(IWebUpload web_upload, string file_name)
     {
       MemoryStream ms = null;
       try
       {
-        string msg_validating_user = string.Format (MsgLocale.popup_activity_message_validating_user, web_upoad.WebNameString);
-        string msg_upload_file = string.Format (MsgLocale.frm_history_WebUpload_upload_file, web_upoad.WebNameString);
+        string msg_validating_user = string.Format (MsgLocale.popup_activity_message_validating_user, web_upload.WebNameString);
+        string msg_upload_file = string.Format (MsgLocale.frm_history_WebUpload_upload_file, web_upload.WebNameString);
 
         // lo ponemos con BeginInvokeOnMainThread para que se ejecute en el MainThread
         Device.BeginInvokeOnMainThread(() => { UserWindows.ShowActivityAsync(this, msg_validating_user); });
@@ -305,7 +305,7 @@ namespace UserSoftware
         ms = null;
 
         //---- SEE IF THE USER IS LOGGED IN
-        if (! await web_upoad.IsWebAvailable())
+        if (! await web_upload.IsWebAvailable())
         {
           // mostramos mensaje luego un delay
           Device.BeginInvokeOnMainThread(() => {
@@ -318,17 +318,17 @@ namespace UserSoftware
           await Task.Delay (millisecondsDelay:1000);
 
           Device.BeginInvokeOnMainThread(() => {
-            UserWindows.ShowWarningAsync(this, string.Format(MsgLocale.error_webserver_not_available, web_upoad.WebNameString));
+            UserWindows.ShowWarningAsync(this, string.Format(MsgLocale.error_webserver_not_available, web_upload.WebNameString));
           });
           return false;
         }
 
         // An invalid login is deauthorized first, so the service will reject stale credentials
         // instead of accepting them silently, and then the login form is shown.
-        if (! await web_upoad.IsUserLoginValid())
+        if (! await web_upload.IsUserLoginValid())
         {
           // - Deauthorize
-          await web_upoad.Deauthorization(); // para ver porque Wikiloc no da error en caso de usuario no autorizado
+          await web_upload.Deauthorization(); // para ver porque Wikiloc no da error en caso de usuario no autorizado
 
           Device.BeginInvokeOnMainThread(() => {
             // we need to do the CloseActivityAsync first.
@@ -337,7 +337,7 @@ namespace UserSoftware
 
           await Task.Delay(millisecondsDelay:2000);  // we need to wait a moment to show the login form
 
-          if (! await web_upoad.CfgUserLogin(m_navigation_page))
+          if (! await web_upload.CfgUserLogin(m_navigation_page))
           {
             Device.BeginInvokeOnMainThread(() => {
               // we need to do the CloseActivityAsync first.
@@ -347,7 +347,7 @@ namespace UserSoftware
             await Task.Delay (millisecondsDelay:1000);
 
             Device.BeginInvokeOnMainThread(() => {
-              UserWindows.ShowWarningAsync(this, string.Format(MsgLocale.error_user_not_logged_in, web_upoad.WebNameString));
+              UserWindows.ShowWarningAsync(this, string.Format(MsgLocale.error_user_not_logged_in, web_upload.WebNameString));
             });
 
             return false;
@@ -365,7 +365,7 @@ namespace UserSoftware
         });
 
         //--- USER ALLOWED
-        if (await web_upoad.UploadFile(file_name, file_bytes))
+        if (await web_upload.UploadFile(file_name, file_bytes))
         {
           Device.BeginInvokeOnMainThread(() => {
             // we need to do the CloseActivityAsync first.
@@ -375,7 +375,7 @@ namespace UserSoftware
           await Task.Delay (millisecondsDelay:1000);
 
           Device.BeginInvokeOnMainThread(() => {
-            var x = string.Format(MsgLocale.frm_history_WebUpload_datafile_uploaded, web_upoad.WebNameString);
+            var x = string.Format(MsgLocale.frm_history_WebUpload_datafile_uploaded, web_upload.WebNameString);
             UserWindows.ShowInfoAsync(this, x);
           });
           return true;
@@ -391,7 +391,7 @@ namespace UserSoftware
           await Task.Delay (millisecondsDelay:1000);
 
           Device.BeginInvokeOnMainThread(() => {
-            UserWindows.ShowWarningAsync(this, string.Format(MsgLocale.frm_history_WebUpload_datafile_not_uploaded, web_upoad.WebNameString));
+            UserWindows.ShowWarningAsync(this, string.Format(MsgLocale.frm_history_WebUpload_datafile_not_uploaded, web_upload.WebNameString));
           });
           return false;
         }

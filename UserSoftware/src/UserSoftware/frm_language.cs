@@ -123,7 +123,7 @@ namespace UserSoftware
             CfgDataMgr.Cfg_System cfg       = CfgDataMgr.Instance.CfgSystem;
             // The old value is captured before the loop so the restart below runs only when the
             // language really changed.
-            string                new_lang  = cfg.Language;
+            string                old_lang  = cfg.Language;
 
             foreach (VMListSimpleCheck vmitm in this.ListItems)
                 {
@@ -138,7 +138,7 @@ namespace UserSoftware
             CfgDataMgr.Instance.CfgSystem = cfg;
 
             // Forms Restart Never Returns, that’s why we must run it in new thread.      
-            if (new_lang != cfg.Language)
+            if (old_lang != cfg.Language)
                 {
                 // The restart is posted back to the main thread from a background task. It then
                 // runs after OnDisappearing has returned instead of inside it, since the restart

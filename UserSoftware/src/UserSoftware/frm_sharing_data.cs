@@ -49,8 +49,8 @@ namespace UserSoftware
                     string msg_validating_user = string.Format(MsgLocale.popup_activity_message_validating_user, web_upload.WebNameString);
                     Device.BeginInvokeOnMainThread(() => { UserWindows.ShowActivityAsync(this, msg_validating_user); });
 
-                    var web_user_avaliable = await web_upload.IsWebAvailable();
-                    if (!web_user_avaliable)
+                    var web_available = await web_upload.IsWebAvailable();
+                    if (!web_available)
                     {
                         Device.BeginInvokeOnMainThread(() => { UserWindows.CloseActivityAsync(this); });
                         // The pause lets the activity popup close before the next popup opens, so

@@ -184,22 +184,20 @@ namespace UserSoftware
                     {
                         foreach (Meas_Buffer meas_buffer in list_meas_buffer)
                         {
-                            // The variable named cadence actually holds the ANGLE parameter. It is
-                            // the polar angle, plotted against torque.
-                            CParamValueDouble cadence = meas_buffer.Get(ID_PARAM_NAME.ANGLE, false) as CParamValueDouble;
+                            CParamValueDouble angle = meas_buffer.Get(ID_PARAM_NAME.ANGLE, false) as CParamValueDouble;
                             CParamValueDouble torque = meas_buffer.Get(ID_PARAM_NAME.TORQUE, false) as CParamValueDouble;
 
                             // A sample is plotted only when both angle and torque are present and
                             // have a value. Any other sample is skipped.
-                            if(cadence!=null)
+                            if(angle!=null)
                             {
-                                if (cadence.Value1.HasValue)
+                                if (angle.Value1.HasValue)
                                 {
                                     if (torque != null)
                                     {
                                         if (torque.Value1.HasValue)
                                         {
-                                            m_cntrl_graph_t360.PolarGraph.AddValue(cadence.Value1.Value, torque.Value1.Value);
+                                            m_cntrl_graph_t360.PolarGraph.AddValue(angle.Value1.Value, torque.Value1.Value);
                                         }
                                     }
                                 }
