@@ -63,10 +63,9 @@ namespace UserSoftware
         static Xamarin.Forms.Color GetColor(string color_key)
         {
             object color_value;
-            object key = color_key;
             // A missing key gives Color.Default instead of an exception; a present key holding
             // something other than a Color makes the cast throw.
-            if (Xamarin.Forms.Application.Current.Resources.TryGetValue(key as string, out color_value))
+            if (Xamarin.Forms.Application.Current.Resources.TryGetValue(color_key, out color_value))
             {
                 return (Xamarin.Forms.Color)color_value;
             }

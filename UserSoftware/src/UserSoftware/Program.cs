@@ -32,7 +32,7 @@ namespace UserSoftware
                 UserWindows.m_main_window = MainForm.Instance;
 
                 //Set default notification duration to 1.5 seconds
-                UserWindows.m_notification_duration_def = 1.5;
+                UserWindows.m_notification_duration_def = CGlobal.NOTIFICATION_DURATION_NORMAL;
 
                 //Setung toast notification colors to application colorscheme
                 UserWindows.m_toast_backcolor = AppTheme.GroundColor;

@@ -137,7 +137,7 @@ namespace UserSoftware
 
             // A corner radius of half the smaller side makes the button round. For example, 50 by
             // 40 gives a radius of 20, truncated to an int.
-            double cornerRadius = (double)(min_size / 2.0);
+            double cornerRadius = min_size / 2.0;
 
             btn_round.CornerRadius = (int)cornerRadius;
         }

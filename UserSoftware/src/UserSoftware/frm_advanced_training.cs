@@ -265,7 +265,7 @@ namespace UserSoftware {
             // disconnect changes nothing here.
             if (m_log_file != null) {
                 Training_Halt();
-                UserWindows.ShowToastNotification(MsgLocale.frm_advanced_training_IPanelAntMsg_AntDisconnected_notification, 5);
+                UserWindows.ShowToastNotification(MsgLocale.frm_advanced_training_IPanelAntMsg_AntDisconnected_notification, CGlobal.NOTIFICATION_DURATION_LONG);
             }
         }
         public void IPanelAntMsg_AntMsgHandler(ANT_MSG msg) {
@@ -446,7 +446,7 @@ namespace UserSoftware {
                     ss = MsgLocale.frm_advanced_training_IPanelAntMsg_AntMsgHandler_not_saved;
                 } else {
                     // 10,000,000 ticks per second.
-                    TimeSpan tt = new TimeSpan((long)(sec * 10000000));
+                    TimeSpan tt = new TimeSpan((long)(sec * TimeSpan.TicksPerSecond));
                     // Whole hours come from TotalHours, so sessions over a day keep counting, e.g.
                     // 25:03:10.
                     ss = string.Format("{0:00}:{1:00}:{2:00}", (int)tt.TotalHours, tt.Minutes, tt.Seconds);

@@ -387,7 +387,7 @@ namespace UserSoftware
            if (m_log_file != null)
            {
                Training_Halt();
-               Support.UserWindows.ShowToastNotification(MsgLocale.frm_basic_training_IPanelAntMsg_AntDisconnected_notification, 5.0, null);
+               Support.UserWindows.ShowToastNotification(MsgLocale.frm_basic_training_IPanelAntMsg_AntDisconnected_notification, CGlobal.NOTIFICATION_DURATION_LONG, null);
            }
         }
 
@@ -910,7 +910,7 @@ namespace UserSoftware
                 {
                     // Seconds are converted to 100 ns ticks. Example: 3725.5 s gives 01:02:05.
                     // Hours are not wrapped at 24.
-                    TimeSpan ts = new TimeSpan((long)(m_list_msg[m_list_msg.Count - 1].time_received_sec * 1e7));
+                    TimeSpan ts = new TimeSpan((long)(m_list_msg[m_list_msg.Count - 1].time_received_sec * TimeSpan.TicksPerSecond));
                     timer_txt = string.Format("{0:00}:{1:00}:{2:00}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
                 }
             }
@@ -1367,7 +1367,7 @@ namespace UserSoftware
                 //--
                 if (Training_SaveToFit(csv_file_name, fit_file_name))
                 {
-                    Support.UserWindows.ShowToastNotification(string.Format(MsgLocale.frm_basic_training_btn_export_training_to_fit_Click_success_msg, Environment.NewLine, csv_file_name, fit_file_name), 5, null);
+                    Support.UserWindows.ShowToastNotification(string.Format(MsgLocale.frm_basic_training_btn_export_training_to_fit_Click_success_msg, Environment.NewLine, csv_file_name, fit_file_name), CGlobal.NOTIFICATION_DURATION_LONG, null);
                 }
             }
             catch (Exception ex)

@@ -974,7 +974,7 @@ namespace UserSoftware
                 {
                     // One second is 10,000,000 ticks. Total hours are used, so sessions over a day
                     // keep counting. For example, 3725.5 s shows 01:02:05.
-                    TimeSpan ts = new TimeSpan((long)(m_list_msg[m_list_msg.Count - 1].time_received_sec * 10000000));
+                    TimeSpan ts = new TimeSpan((long)(m_list_msg[m_list_msg.Count - 1].time_received_sec * TimeSpan.TicksPerSecond));
                     date_time_text = String.Format("{0:00}:{1:00}:{2:00}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
                 }
             }

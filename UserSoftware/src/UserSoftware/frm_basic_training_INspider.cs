@@ -586,7 +586,7 @@ namespace UserSoftware
             if (m_log_file != null)
             {
                 Training_Halt();
-                UserWindows.ShowToastNotification(MsgLocale.frm_basic_training_IPanelAntMsg_AntDisconnected_notification, 5.0);
+                UserWindows.ShowToastNotification(MsgLocale.frm_basic_training_IPanelAntMsg_AntDisconnected_notification, CGlobal.NOTIFICATION_DURATION_LONG);
             }
         }
 
@@ -1039,12 +1039,10 @@ namespace UserSoftware
                 cntrl_panel_value tmp = cntr as cntrl_panel_value;
 
                 var lbl_inst = tmp.ICntrPanel_GetLabel(tmp.COL_VAL_INST, 0);
-                double inst = val_curr;
-                lbl_inst.Text = is_valid && !Double.IsNaN(inst) ? String.Format("{0:0.##}", inst) : "-";
+                lbl_inst.Text = is_valid && !Double.IsNaN(val_curr) ? String.Format("{0:0.##}", val_curr) : "-";
 
                 var lbl_avg = tmp.ICntrPanel_GetLabel(tmp.COL_VAL_AVG, 0);
-                double avg = val_avg;
-                lbl_avg.Text = is_valid && !Double.IsNaN(avg) ? String.Format("{0:0.##}", avg) : "-";
+                lbl_avg.Text = is_valid && !Double.IsNaN(val_avg) ? String.Format("{0:0.##}", val_avg) : "-";
             }
             else
             if (cntr is cntrl_panel_value_right)
@@ -1052,12 +1050,10 @@ namespace UserSoftware
                 cntrl_panel_value_right tmp = cntr as cntrl_panel_value_right;
 
                 var lbl_inst = tmp.ICntrPanel_GetLabel(tmp.COL_VAL_INST, 0);
-                double inst = val_curr;
-                lbl_inst.Text = is_valid && !Double.IsNaN(inst) ? String.Format("{0:0.##}", inst) : "-";
+                lbl_inst.Text = is_valid && !Double.IsNaN(val_curr) ? String.Format("{0:0.##}", val_curr) : "-";
 
                 var lbl_avg = tmp.ICntrPanel_GetLabel(tmp.COL_VAL_AVG, 0);
-                double avg = val_avg;
-                lbl_avg.Text = is_valid && !Double.IsNaN(avg) ? String.Format("{0:0.##}", avg) : "-";                
+                lbl_avg.Text = is_valid && !Double.IsNaN(val_avg) ? String.Format("{0:0.##}", val_avg) : "-";                
             }
         }
 
@@ -1557,12 +1553,10 @@ namespace UserSoftware
                 string file_name_n = Path.GetFileNameWithoutExtension(csv_file_name);
                 string file_name_e = Path.GetExtension(csv_file_name);
                 filename = file_name_n + ".fit";
-                string filename_def = filename;
-                string path_def = dir_name;
-                if (Directory.Exists(path_def) == false)
-                    Directory.CreateDirectory(path_def);
-                save_dlg.FileName = filename_def;
-                save_dlg.InitialDirectory = path_def;
+                if (Directory.Exists(dir_name) == false)
+                    Directory.CreateDirectory(dir_name);
+                save_dlg.FileName = filename;
+                save_dlg.InitialDirectory = dir_name;
                 save_dlg.AddExtension = true;
                 save_dlg.CheckPathExists = true;
                 save_dlg.OverwritePrompt = true;
@@ -1579,7 +1573,7 @@ namespace UserSoftware
 
                 if (Training_SaveToFit(csv_file_name, fit_file_name) == true)
                 {
-                    UserWindows.ShowToastNotification(string.Format(MsgLocale.frm_basic_training_btn_export_training_to_fit_Click_success_msg, Environment.NewLine, csv_file_name, fit_file_name), 5.0);
+                    UserWindows.ShowToastNotification(string.Format(MsgLocale.frm_basic_training_btn_export_training_to_fit_Click_success_msg, Environment.NewLine, csv_file_name, fit_file_name), CGlobal.NOTIFICATION_DURATION_LONG);
                 }
             }
             catch (Exception ex)

@@ -340,7 +340,7 @@ namespace UserSoftware
                 else if (loading_result)
                     UserWindows.ShowInfo(loading_result_msg, MainForm.Instance, true);
                 else
-                    UserWindows.ShowToastNotification(toast_err_msg, 5.0, null);
+                    UserWindows.ShowToastNotification(toast_err_msg, CGlobal.NOTIFICATION_DURATION_LONG, null);
             }
             catch(Exception ex)
             {
