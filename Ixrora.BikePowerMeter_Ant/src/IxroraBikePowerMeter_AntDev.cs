@@ -940,7 +940,7 @@ namespace Ixrora.BikePowerMeter_Ant
         {
             lock (this)
             {
-                total_rx_msg = (long)(m_rx_msg_total_without_error + m_rx_msg_total_with_error);
+                total_rx_msg = m_rx_msg_total_without_error + m_rx_msg_total_with_error;
                 total_rx_msg_with_error = m_rx_msg_total_with_error;
                 // The "last" counts cover only the window of at most MAX_MSG_PARTIAL recent
                 // entries. The totals cover everything since the last connect or raw-data restart.

@@ -931,7 +931,7 @@ namespace Ixrora.BikePowerMeter_Bth
                     // between the oldest and newest kept message. More than 2 samples are needed
                     // so a single interval is not used; if all share one timestamp, seconds is 0
                     // and the rate is infinite.
-                    double seconds = (m_rx_msg_partial_res[m_rx_msg_partial_res.Count-1].date.Ticks - m_rx_msg_partial_res[0].date.Ticks) / 10000 / 1000.0;
+                    double seconds = (m_rx_msg_partial_res[m_rx_msg_partial_res.Count-1].date.Ticks - m_rx_msg_partial_res[0].date.Ticks) / TimeSpan.TicksPerMillisecond / 1000.0;
 
                     msg_per_sec = m_rx_msg_partial_res.Count / seconds;
                 }
@@ -1222,7 +1222,7 @@ namespace Ixrora.BikePowerMeter_Bth
                         bytes = LongToByteArray(block_number, 2);
                         bytes_to_send.AddRange(bytes);
 
-                        int total_to_copy = bytes_to_send.Count;
+                        int payload_length_index = bytes_to_send.Count;
 
                         // HW_MAN_ID
                         bytes = LongToByteArray(hw_manufacturer_id, 2);
@@ -1236,8 +1236,8 @@ namespace Ixrora.BikePowerMeter_Bth
 
                         // The combined revision is split back into minor and major bytes in the
                         // order the file stores them; 203 is sent as 3, 2.
-                        long ver1 = (long)fw_revision % FW_FILE_REV_INPOWER;
-                        long ver2 = (long)fw_revision / FW_FILE_REV_INPOWER;
+                        long ver1 = fw_revision % FW_FILE_REV_INPOWER;
+                        long ver2 = fw_revision / FW_FILE_REV_INPOWER;
 
                         // FW_REV
                         bytes = LongToByteArray(ver1, 1);
@@ -1266,11 +1266,11 @@ namespace Ixrora.BikePowerMeter_Bth
                         }
 
                         // The length field counts itself, hence +2, and goes after the 4-byte
-                        // block-count/block-number header; that is why total_to_copy was recorded
+                        // block-count/block-number header; that is why payload_length_index was recorded
                         // before the rest was appended.
                         bytes = LongToByteArray(bytes_to_send.Count + 2, 2);
 
-                        bytes_to_send.InsertRange(total_to_copy, bytes);
+                        bytes_to_send.InsertRange(payload_length_index, bytes);
 
                         if (progressDialog != null) {
                             progressDialog.IxroraBikePowerMeter_FwLoadProgressEvents_AddLog(MsgLocale.IxroraBikePowerMeter_FwLoadProgressEvents_AddLog_Loading_Block_0 + " ... ");
@@ -1317,13 +1317,13 @@ namespace Ixrora.BikePowerMeter_Bth
                             bytes = LongToByteArray(block_number, 2);
                             bytes_to_send.AddRange(bytes);
 
-                            total_to_copy = bytes_to_send.Count;
+                            payload_length_index = bytes_to_send.Count;
 
                             bytes = new byte[(int)block_length];
 
                             // The last block may be short: only the bytes left in the file are
                             // copied, so a block is never padded to block_length here.
-                            long byte_to_copy = (long)(current_position + bytes.Length <= file_bytes.Length ? bytes.Length : (file_bytes.Length - current_position));
+                            long byte_to_copy = current_position + bytes.Length <= file_bytes.Length ? bytes.Length : (file_bytes.Length - current_position);
                             Array.Copy(file_bytes, (int)current_position, bytes, 0, (int)byte_to_copy);
                             current_position += byte_to_copy;
 
@@ -1332,7 +1332,7 @@ namespace Ixrora.BikePowerMeter_Bth
                             bytes_to_send.AddRange(bytes_to_copy);
 
                             bytes = LongToByteArray(bytes_to_send.Count + 2, 2);
-                            bytes_to_send.InsertRange(total_to_copy, bytes);
+                            bytes_to_send.InsertRange(payload_length_index, bytes);
 
                             if (progressDialog != null) {
                                 progressDialog.IxroraBikePowerMeter_FwLoadProgressEvents_AddLog(String.Format(MsgLocale.IxroraBikePowerMeter_FwLoadProgressEvents_AddLog_Loading_Block_n, block_number, file_block_number) + " ... ");
@@ -1868,7 +1868,7 @@ public int WorkingFrequency
                 while (bytes_to_send.Count % 16 != 0) {
                     bytes_to_send.Add(0x00);
                 }
-                int block_count_tot_int = (int)(bytes_to_send.Count / 16);
+                int block_count_tot_int = bytes_to_send.Count / 16;
                 for (retry = 0; retry < max_retry; retry++)
                 {
                     // With no F1 message received there is no state to compare against, so the

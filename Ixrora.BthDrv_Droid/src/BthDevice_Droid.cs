@@ -268,15 +268,15 @@ namespace Ixrora.BthDrv_Droid
 				// object. This keeps references held across a reconnect valid.
 				foreach (BluetoothGattService droid_service in gatt.Services)
 				{
-					Guid uuid_service_name = DroidConversions.JavaUUIDToUuid(droid_service.Uuid);
+					Guid uuid_service = DroidConversions.JavaUUIDToUuid(droid_service.Uuid);
 
 					lock (this.device_services)
 					{
-						bth_service = this.device_services.Find(x => x.uuid_service == uuid_service_name);
+						bth_service = this.device_services.Find(x => x.uuid_service == uuid_service);
 						if (bth_service == null)
 						{
 							bth_service = new BthService_Droid(this);
-							bth_service.uuid_service = uuid_service_name;
+							bth_service.uuid_service = uuid_service;
 							bth_service.droid_service = droid_service;
 							this.device_services.Add(bth_service);
 						}

@@ -279,14 +279,14 @@ namespace Ixrora.BthDrv_Mac
             // Service references held by callers therefore stay valid across reconnects.
             foreach (CoreBluetooth.CBService mac_service in mac_peripheral.Services)
             {
-                System.Guid uuid_service_name = new Guid(MacConversions.CBUUIDToString(mac_service.UUID));
+                System.Guid uuid_service = new Guid(MacConversions.CBUUIDToString(mac_service.UUID));
 
                 // search service by uuid
-                BthService_Mac service = device_services.Find(x => x.uuid_service == uuid_service_name);
+                BthService_Mac service = device_services.Find(x => x.uuid_service == uuid_service);
                 if (service == null)
                 {
                     service = new BthService_Mac(this);
-                    service.uuid_service = uuid_service_name;
+                    service.uuid_service = uuid_service;
                     service.mac_service = mac_service;
                     device_services.Add(service);
                 }

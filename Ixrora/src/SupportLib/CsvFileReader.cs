@@ -35,7 +35,7 @@ namespace Ixrora.SupportLib
             }
 
             int pos = 0;
-            int rows = 0;
+            int columns = 0;
 
             while (pos < row.LineText.Length)
             {
@@ -86,17 +86,17 @@ namespace Ixrora.SupportLib
                 }
 
                 // Add field to list
-                if (rows < row.Count)
+                if (columns < row.Count)
                 {
                     // Reuses existing slots so a caller's row object can be read into again
                     // without clearing it.
-                    row[rows] = value;
+                    row[columns] = value;
                 }
                 else
                 {
                     row.Add(value);
                 }
-                rows++;
+                columns++;
 
                 // Eat up to and including next separator
                 while (pos < row.LineText.Length && row.LineText[pos] != m_separator)
@@ -111,10 +111,10 @@ namespace Ixrora.SupportLib
                 }
             }
             // Delete any unused items
-            while (row.Count > rows)
+            while (row.Count > columns)
             {
                 // Removes fields left over from a longer earlier row.
-                row.RemoveAt(rows);
+                row.RemoveAt(columns);
             }
 
             // Return true if any columns read

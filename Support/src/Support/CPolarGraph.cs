@@ -290,7 +290,7 @@ namespace Support
                 int first_index_enable = base_index - m_number_last_loops;
                 // Wraps the angle into [0, 360). Example: 725 gives laps 2 and 5; -30 gives laps
                 // 0, then -30+360 = 330.
-                int laps = (int)((double)angle_deg / ((double)360));
+                int laps = (int)(angle_deg / 360);
                 angle_deg -= laps * 360;
                 if (angle_deg < 0)
                 {
@@ -765,7 +765,7 @@ namespace Support
                 for (int p = 1; p < annotation.Points.Count - 1; p++)
                 {
                     datapoint = annotation.Points[p];
-                    datapoint = new DataPoint((double)m_list_circular_segment_data[i].module_perc * (double)axis_module.ActualMaximum, datapoint.Y);
+                    datapoint = new DataPoint(m_list_circular_segment_data[i].module_perc * axis_module.ActualMaximum, datapoint.Y);
                     annotation.Points[p] = datapoint;
                 }
             }
