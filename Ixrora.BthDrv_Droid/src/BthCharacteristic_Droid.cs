@@ -30,6 +30,7 @@ namespace Ixrora.BthDrv_Droid
         bool m_notify_enabled = false;
         bool m_indicate_enabled = false;
         bool m_value_written = false;
+        GattStatus m_write_status = GattStatus.Success;
 
         public BthCharacteristic_Droid(BthService_Droid bth_service)
         {
@@ -102,7 +103,8 @@ namespace Ixrora.BthDrv_Droid
             // Default asks the peripheral to acknowledge the write. The next method uses
             // NoResponse but still waits on the same flag.
             this.droid_characteristic.WriteType = GattWriteType.Default;
-            bth_device.droid_gatt.WriteCharacteristic(this.droid_characteristic);
+            if (!bth_device.droid_gatt.WriteCharacteristic(this.droid_characteristic))
+                throw new InvalidOperationException("Characteristic write rejected");
 
             WaitForWriteCompleted();
         }
@@ -113,7 +115,8 @@ namespace Ixrora.BthDrv_Droid
             lock (this) { this.m_value_written = false; }
             this.droid_characteristic.SetValue(data);
             this.droid_characteristic.WriteType = GattWriteType.NoResponse;
-            bth_device.droid_gatt.WriteCharacteristic(this.droid_characteristic);
+            if (!bth_device.droid_gatt.WriteCharacteristic(this.droid_characteristic))
+                throw new InvalidOperationException("Characteristic write rejected");
 
             WaitForWriteCompleted();
         }
@@ -250,17 +253,18 @@ namespace Ixrora.BthDrv_Droid
         }
 
         // Called by BthDevice_Droid
-        public void OnCharacteristic_ValueWritten()
+        public void OnCharacteristic_ValueWritten(GattStatus status)
         {
 			lock (this)
             {
+                this.m_write_status = status;
                 this.m_value_written = true;
             }
         }
 
         /// <summary>
-        /// Makes at most 99 one-millisecond waits, so roughly 99 ms or more. It returns silently
-        /// whether or not the completion callback arrived.
+        /// Makes at most 99 one-millisecond waits, so roughly 99 ms or more. A completion callback
+        /// that has not arrived by then, or one with a failed status, is raised as an error.
         /// </summary>
         void WaitForWriteCompleted()
         {
@@ -269,6 +273,13 @@ namespace Ixrora.BthDrv_Droid
             {
                 lock (this) { if (this.m_value_written) { break; } }
                 bth_drv.SleepWithEvents(1).Wait();
+            }
+            lock (this)
+            {
+                if (!this.m_value_written)
+                    throw new InvalidOperationException("Characteristic write not completed");
+                if (this.m_write_status != GattStatus.Success)
+                    throw new InvalidOperationException("Characteristic write failed: " + this.m_write_status);
             }
         }
 

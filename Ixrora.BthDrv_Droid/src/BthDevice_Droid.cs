@@ -318,7 +318,6 @@ namespace Ixrora.BthDrv_Droid
 													BluetoothGattCharacteristic characteristic, 
 													GattStatus status)
 		{
-			// The status is not checked, so any write callback marks the write as completed.
 			if (m_disposed) return;
 			try
 			{ 
@@ -331,7 +330,7 @@ namespace Ixrora.BthDrv_Droid
                 var bth_characteristic = bth_service.GetBthCharacteristic(characteristic_uuid, 0);
                 if (bth_characteristic == null)
                     return;
-                (bth_characteristic as BthCharacteristic_Droid).OnCharacteristic_ValueWritten();
+                (bth_characteristic as BthCharacteristic_Droid).OnCharacteristic_ValueWritten(status);
             }
             catch (Exception)
             {
