@@ -21,6 +21,7 @@ namespace Ixrora.BthDrv_Mac
         private bool m_notify_enabled;
         private bool m_indicate_enabled;
         private bool m_value_written;
+        private NSError m_write_error;
 
         private bool event_valuechanged_set;
 
@@ -135,6 +136,15 @@ namespace Ixrora.BthDrv_Mac
             m_value_written = false;
             mac_bth_device.mac_peripheral.WriteValue(NSData.FromArray(data), mac_characteristic, CBCharacteristicWriteType.WithResponse);
             WaitForWriteCompleted();
+            // only a write with response is confirmed, so only here a missing or failed
+            // confirmation is raised as an error.
+            lock (this)
+            {
+                if (!m_value_written || m_write_error != null)
+                {
+                    throw new InvalidOperationException("Characteristic write failed: " + (m_write_error != null ? m_write_error.LocalizedDescription : "not confirmed"));
+                }
+            }
         }
 
         void Ixrora.BthDrv_Interfaces.IBthCharacteristic.WriteWithoutReponseBthCharacteristic(byte[] data)
@@ -258,10 +268,11 @@ namespace Ixrora.BthDrv_Mac
         }
 
 
-        public void OnCharacteristic_ValueWritten()
+        public void OnCharacteristic_ValueWritten(NSError error)
         {
             lock (this)
             {
+                m_write_error = error;
                 m_value_written = true;
             }
         }
@@ -271,7 +282,8 @@ namespace Ixrora.BthDrv_Mac
         /// <summary>
         /// polls the written flag while running the run loop, so callbacks delivered through it can
         /// arrive during the wait. With 1 ms steps counting from 1 up to below 100, it gives up
-        /// after 99 steps, about 99 ms plus run-loop time. It returns with no error either way.
+        /// after 99 steps, about 99 ms plus run-loop time. It returns with no error either way; a
+        /// write with response checks the flag afterwards.
         /// </summary>
         private void WaitForWriteCompleted()
         {

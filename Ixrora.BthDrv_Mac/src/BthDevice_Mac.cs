@@ -423,7 +423,7 @@ namespace Ixrora.BthDrv_Mac
             }
 
             // set write ok flag
-            (bth_characteristic as BthCharacteristic_Mac).OnCharacteristic_ValueWritten();
+            (bth_characteristic as BthCharacteristic_Mac).OnCharacteristic_ValueWritten(e.Error);
         }
 
 

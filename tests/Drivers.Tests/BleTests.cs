@@ -47,6 +47,30 @@ public class BleTests
     }
 
     [Fact]
+    public void PowerMeter_ACalibrationSentWhileTheMeterIsOffFails()
+    {
+        using (var meter = new IxroraBikePowerMeter_BthDev())
+        {
+            var device = TestRide.Scan(CYCLING_POWER, "_4321");
+            meter.Connect(device);
+            Assert.True(TestRide.WaitFor(() => meter.LastMsg10 != null));
+            bool dropped = false;
+            device.BthDeviceDisconnected += (sender, e) => dropped = true;
+            try
+            {
+                Sim.PowerMeter.SwitchedOn = false;
+                Assert.True(TestRide.WaitFor(() => dropped));
+                ANT_MSG_01_AC_AF reply;
+                Assert.Throws<IxroraBikePowerMeterException>(() => meter.SendManualCalibration(out reply));
+            }
+            finally
+            {
+                Sim.PowerMeter.SwitchedOn = true;
+            }
+        }
+    }
+
+    [Fact]
     public void PowerMeter_LoadsAFirmwareFile()
     {
         string image = Path.GetTempFileName();
