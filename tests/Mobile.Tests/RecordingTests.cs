@@ -132,6 +132,25 @@ namespace Mobile.Tests
         }
 
         [Fact]
+        public void A_data_panel_shows_its_name_and_refits_its_fonts_when_font_updates_turn_back_on()
+        {
+            Phone.Start();
+            FormsHost.MainThread.Invoke(() =>
+            {
+                foreach (View panel in new View[] { new cntrl_panel_value2(ID_PARAM_NAME.BALANCE), new cntrl_panel_time(ID_PARAM_NAME.TIME) })
+                {
+                    Label name = panel.FindByName<Label>("lbl_name");
+                    Assert.StartsWith(CParamNameMgr.Instance.GetParamName_short_Translated(((Icntrl_panel)panel).ParamName), name.Text);
+                    ((Icntrl_panel)panel).UpdateFontPanel = false;
+                    panel.Layout(new Rectangle(0, 0, 300, 200));
+                    double font_size = name.FontSize;
+                    ((Icntrl_panel)panel).UpdateFontPanel = true;
+                    Assert.NotEqual(font_size, name.FontSize);
+                }
+            });
+        }
+
+        [Fact]
         public void Torque_360_draws_the_meters_raw_data_and_saves_it_as_csv()
         {
             StartWithSensors();

@@ -34,10 +34,10 @@ namespace UserSoftware
             // colour is set.
             this.InitializeComponent();
 
-            ((Icntrl_panel)this).ParamName = param_name;
             this.ParamName_string("");
             this.ParamValue_string("");
             this.ParamColor(null);
+            ((Icntrl_panel)this).ParamName = param_name;
 
             lbl_name.SizeChanged += new System.EventHandler(Lbl_SizeChanged);
             lbl_value.SizeChanged += new System.EventHandler(Lbl_SizeChanged);
@@ -100,6 +100,7 @@ namespace UserSoftware
             get => m_update_font_panel;
             set
             {
+                m_update_font_panel = value;
                 // Turning this on recomputes both fonts at once, since resize events that came
                 // while it was off were skipped.
                 if (value == true)
@@ -108,7 +109,6 @@ namespace UserSoftware
                     Lbl_SizeChanged(lbl_value, null);
                     this.UpdateChildrenLayout();
                 }
-                m_update_font_panel = value;
             }
         }
 

@@ -33,8 +33,6 @@ namespace UserSoftware
         {
             InitializeComponent();
 
-            (this as Icntrl_panel).ParamName = param_name;
-
             // The empty defaults go through the same setters as later updates, so the title is
             // built once and the colour bar gets the theme colour before any caller sets a value.
             ParamName_string("");
@@ -42,6 +40,8 @@ namespace UserSoftware
             ParamValue2_string("");
             ParamUnit_string("");
             ParamColor(null);
+
+            (this as Icntrl_panel).ParamName = param_name;
 
             // Only the name and the first value drive font sizing; the second value, the separator
             // and the units copy their sizes from these handlers, so the stacked values always
@@ -118,17 +118,14 @@ namespace UserSoftware
         bool Icntrl_panel.UpdateFontPanel {
             get { return m_update_font_panel; }
             set {
+                m_update_font_panel = value;
                 // Si activamos su funcionamiento debemos de actualizar el control.
                 if(value == true) {
-                    // The sizes are recalculated before the flag is stored, and the handler
-                    // returns early while the flag is still false. Turning the flag on from false
-                    // therefore skips this resize, and only a later size change applies it.
                     Lbl_SizeChanged(lbl_name, null);
                     Lbl_SizeChanged(lbl_value1, null);
                     Lbl_SizeChanged(lbl_units1, null);
                     UpdateChildrenLayout();
                 }
-                m_update_font_panel = value;
             }
         }
 
