@@ -151,6 +151,22 @@ namespace Mobile.Tests
         }
 
         [Fact]
+        public void A_grid_page_shows_the_grid_it_is_given()
+        {
+            Phone.Start();
+            FormsHost.MainThread.Invoke(() =>
+            {
+                var page = new frm_generic_param_grid_ald("grid");
+                Grid grid = page.GridParam;
+                page.GridParam = grid;
+                Assert.Contains(grid, Descendants(page));
+                grid = new Grid();
+                page.GridParam = grid;
+                Assert.Contains(grid, Descendants(page));
+            });
+        }
+
+        [Fact]
         public void Torque_360_draws_the_meters_raw_data_and_saves_it_as_csv()
         {
             StartWithSensors();

@@ -52,8 +52,9 @@ namespace UserSoftware
 			}
 			set
 			{
-				// Replacing the field does not insert the new grid into the visual tree; only a
-				// relayout is asked for.
+				// The new grid takes the old one's place on the page before the field changes.
+				Layout<View> layout = (Layout<View>)this.grid_param.Parent;
+				layout.Children[layout.Children.IndexOf(this.grid_param)] = value;
 				this.grid_param = value;
 				this.UpdateChildrenLayout();
 			}
