@@ -3,7 +3,6 @@ using System.Linq;
 using Ixrora.BarometerDrv_Interfaces;
 using Ixrora.BaroMeterDrv_Droid;
 using Ixrora.BikePowerMeter_Bth;
-using Ixrora.BikePowerMeter_Interfaces;
 using Ixrora.BthDrv_Droid;
 using Ixrora.BthDrv_Interfaces;
 using Ixrora.HeartRateMeter_Bth;
@@ -47,25 +46,7 @@ public class AndroidDriverTests
     [Fact]
     public void PowerMeter_OverTheAndroidDriver_ACalibrationSentWhileTheMeterIsOffFails()
     {
-        using (var meter = new IxroraBikePowerMeter_BthDev())
-        {
-            IBthDevice device = Scan(CYCLING_POWER, "_4321");
-            meter.Connect(device);
-            Assert.True(TestRide.WaitFor(() => meter.LastMsg10 != null));
-            bool dropped = false;
-            device.BthDeviceDisconnected += (sender, e) => dropped = true;
-            try
-            {
-                Sim.PowerMeter.SwitchedOn = false;
-                Assert.True(TestRide.WaitFor(() => dropped));
-                ANT_MSG_01_AC_AF reply;
-                Assert.Throws<IxroraBikePowerMeterException>(() => meter.SendManualCalibration(out reply));
-            }
-            finally
-            {
-                Sim.PowerMeter.SwitchedOn = true;
-            }
-        }
+        BleTests.ACalibrationSentWhileTheMeterIsOffFails(Scan(CYCLING_POWER, "_4321"));
     }
 
     [Fact]

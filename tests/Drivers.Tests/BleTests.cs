@@ -5,6 +5,7 @@ using System.Linq;
 using Ixrora.BikePowerMeter_Ant;
 using Ixrora.BikePowerMeter_Bth;
 using Ixrora.BikePowerMeter_Interfaces;
+using Ixrora.BthDrv_Interfaces;
 using Ixrora.HeartRateMeter_Bth;
 using SimDevices;
 using Xunit;
@@ -49,9 +50,14 @@ public class BleTests
     [Fact]
     public void PowerMeter_ACalibrationSentWhileTheMeterIsOffFails()
     {
+        ACalibrationSentWhileTheMeterIsOffFails(TestRide.Scan(CYCLING_POWER, "_4321"));
+    }
+
+    /// <summary>Connects the meter, switches it off, and expects the calibration request's write to fail.</summary>
+    internal static void ACalibrationSentWhileTheMeterIsOffFails(IBthDevice device)
+    {
         using (var meter = new IxroraBikePowerMeter_BthDev())
         {
-            var device = TestRide.Scan(CYCLING_POWER, "_4321");
             meter.Connect(device);
             Assert.True(TestRide.WaitFor(() => meter.LastMsg10 != null));
             bool dropped = false;
